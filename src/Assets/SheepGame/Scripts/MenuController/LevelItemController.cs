@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class LevelItemController : MonoBehaviour {
+    public void LoadLevel() {
+        var name = gameObject.name;
+        AudioController.StopMusic(speed: 1f);
+        LevelManager.LoadLevel(name, loadScreen: false, loadScreenSlideAnim: false);
+    }
+
+    void AnnimationCompleted() {
+        var name = gameObject.name;
+        LevelManager.LoadLevel(name, loadScreen: false, loadScreenSlideAnim: false);
+    }
+}
