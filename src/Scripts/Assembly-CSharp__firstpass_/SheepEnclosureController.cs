@@ -164,13 +164,13 @@ public class SheepEnclosureController : MonoBehaviour
     {
         yield return new WaitForSeconds(interval);
 
+        if (nbSheepRemaining == 0)
+        {
+            yield break;
+        }
         if (nbSheepRemaining == -1)
         {
             nbSheepRemaining = 0;
-        }
-        if (nbSheepRemaining == 0)
-        {
-            yield return null;
         }
 
         var sheep = GM.CreateSheep("walking", sheepLocation, sheepDirection, this.transform.rotation);

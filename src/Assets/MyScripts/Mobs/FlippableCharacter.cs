@@ -1,5 +1,7 @@
 using UnityEngine;
 
+public delegate bool DirectionChangingEvent(FlippableCharacter sender);
+
 /// <summary>
 /// This script can flip the character to reverse left or right
 /// And direction is -1 or 1 matching the direction the character is facing

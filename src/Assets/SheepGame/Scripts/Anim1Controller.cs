@@ -5,6 +5,6 @@ using UnityEngine;
 
 public class Anim1Controller : MonoBehaviour {
     public void NextScene() {
-        LevelManager.LoadLevel("Anim2", loadScreen: false, loadScreenSlideAnim: false);
+        LevelManager.LoadLevel("Anim2");
     }
 }

@@ -16,7 +16,7 @@ public class Anim2Controller : MonoBehaviour {
 
 
     public void NextScene() {
-        LevelManager.LoadLevel("Level1", loadScreen: false, loadScreenSlideAnim: false);
+        LevelManager.LoadLevel("Level1");
     }
 
     void Start() {
@@ -63,7 +63,7 @@ public class Anim2Controller : MonoBehaviour {
                 Destroy(this.SheepEnclosureToAlpha);
 
                 foreach (var curSheep in curSheeps) {
-                    _GM.DestroyGameObject(curSheep, applyAnimation: false);
+                    _GM.DestroyGameObject(curSheep, byKilling: false);
                 }
             }
         }

@@ -111,7 +111,7 @@ public class Level1InputController : MonoBehaviour {
 
     System.Collections.IEnumerator LoadNextLevel() {
         yield return new WaitForSeconds(0.5f);
-        LevelManager.LoadLevel("Level1-Anim1", loadScreen: false, loadScreenSlideAnim: false);
+        LevelManager.LoadLevel("Level1-Anim1");
     }
 
     void StopAllBats() {

@@ -1,5 +1,7 @@
 using UnityEngine;
 
+public delegate bool GameEndedDelegate(LevelState levelState);
+
 public class GameRulesController : MonoBehaviour 
 {
 	public InGameGUIController _inGameGUIController;

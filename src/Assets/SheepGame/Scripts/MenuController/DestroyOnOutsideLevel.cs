@@ -28,7 +28,7 @@ public class DestroyOnOutsideLevel : MonoBehaviour {
         }
 
         if (outsideScreen && !isOnBottom && !_GM.IgnoreDestroyOnOutsideLevel) {
-            _GM.DestroyGameObject(gameObject, applyAnimation: false);
+            _GM.DestroyGameObject(gameObject, byKilling: false);
         }
     }
 

@@ -25,7 +25,7 @@ public class LanguageMenuController : MonoBehaviour {
         PlaySettings.SetString("Language", languageCode);
 
         if (!PlaySettings.HasKey("LastLevel")) {
-            LevelManager.LoadLevel("Anim1", loadScreen: false, loadScreenSlideAnim: false);
+            LevelManager.LoadLevel("Anim1");
         }
         else {
             LevelManager.LoadMenu("MainMenu");

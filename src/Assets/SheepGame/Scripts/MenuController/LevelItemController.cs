@@ -4,11 +4,11 @@ public class LevelItemController : MonoBehaviour {
     public void LoadLevel() {
         var name = gameObject.name;
         AudioController.StopMusic(speed: 1f);
-        LevelManager.LoadLevel(name, loadScreen: false, loadScreenSlideAnim: false);
+        LevelManager.LoadLevel(name);
     }
 
     void AnnimationCompleted() {
         var name = gameObject.name;
-        LevelManager.LoadLevel(name, loadScreen: false, loadScreenSlideAnim: false);
+        LevelManager.LoadLevel(name);
     }
 }

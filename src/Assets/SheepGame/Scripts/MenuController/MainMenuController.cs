@@ -28,7 +28,7 @@ public class MainMenuController : MonoBehaviour {
 
         if (PlaySettings.HasKey("LastLevel")) {
             var lastLevelName = PlaySettings.GetString("LastLevel");
-            LevelManager.LoadLevel(lastLevelName, loadScreen: false, loadScreenSlideAnim: false);
+            LevelManager.LoadLevel(lastLevelName);
         }
     }
 

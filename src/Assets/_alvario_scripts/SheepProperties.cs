@@ -1,0 +1,7 @@
+using System;
+
+// What a sheep keeps from one state to the next.
+[Serializable]
+public struct SheepProperties {
+    public int SheepID;
+}
