@@ -1,0 +1,43 @@
+// Stand-in for UnityEngine.UI.Slider (Unity UI): value clamped to minValue..maxValue; a change invokes onValueChanged.
+using System;
+using UnityEngine.Events;
+
+namespace UnityEngine.UI {
+    public class Slider : Selectable {
+        [Serializable]
+        public class SliderEvent : UnityEvent<float> { }
+
+        public SliderEvent onValueChanged = new SliderEvent();
+        private float m_MinValue;
+        private float m_MaxValue = 1f;
+        private float m_Value;
+
+        public float minValue {
+            get { return m_MinValue; }
+            set { m_MinValue = value; Set(m_Value, true); }
+        }
+
+        public float maxValue {
+            get { return m_MaxValue; }
+            set { m_MaxValue = value; Set(m_Value, true); }
+        }
+
+        public float value {
+            get { return m_Value; }
+            set { Set(value, true); }
+        }
+
+        public void SetValueWithoutNotify(float input) { Set(input, false); }
+
+        private void Set(float input, bool sendCallback) {
+            float newValue = Mathf.Clamp(input, m_MinValue, m_MaxValue);
+            if (m_Value == newValue) {
+                return;
+            }
+            m_Value = newValue;
+            if (sendCallback) {
+                onValueChanged.Invoke(newValue);
+            }
+        }
+    }
+}

@@ -1,0 +1,30 @@
+// Stand-in for UnityEngine.UI.Toggle (Unity UI): isOn; a change made through isOn invokes onValueChanged.
+using System;
+using UnityEngine.Events;
+
+namespace UnityEngine.UI {
+    public class Toggle : Selectable {
+        [Serializable]
+        public class ToggleEvent : UnityEvent<bool> { }
+
+        public ToggleEvent onValueChanged = new ToggleEvent();
+        private bool m_IsOn;
+
+        public bool isOn {
+            get { return m_IsOn; }
+            set { Set(value, true); }
+        }
+
+        public void SetIsOnWithoutNotify(bool value) { Set(value, false); }
+
+        private void Set(bool value, bool sendCallback) {
+            if (m_IsOn == value) {
+                return;
+            }
+            m_IsOn = value;
+            if (sendCallback) {
+                onValueChanged.Invoke(value);
+            }
+        }
+    }
+}
