@@ -1,0 +1,16 @@
+// Stand-in for UnityEngine.Audio.AudioMixer (Unity engine): exposed float parameters kept in a dictionary;
+// the host creates one with new AudioMixer().
+using System.Collections.Generic;
+
+namespace UnityEngine.Audio {
+    public class AudioMixer : Object {
+        readonly Dictionary<string, float> parameters = new Dictionary<string, float>();
+
+        public bool SetFloat(string name, float value) {
+            parameters[name] = value;
+            return true;
+        }
+
+        public bool GetFloat(string name, out float value) => parameters.TryGetValue(name, out value);
+    }
+}

@@ -1,0 +1,8 @@
+// Stand-in for UnityEngine.Gizmos (Unity engine): editor drawing, does nothing here.
+namespace UnityEngine {
+    public static class Gizmos {
+        public static Color color { get; set; } = Color.white;
+        public static void DrawLine(Vector3 from, Vector3 to) { }
+        public static void DrawWireCube(Vector3 center, Vector3 size) { }
+    }
+}
