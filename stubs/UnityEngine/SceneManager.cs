@@ -1,0 +1,32 @@
+// Stand-in for UnityEngine.SceneManagement (Unity engine): one active scene; a load (plain or async) happens at the
+// end of the frame and the host's EngineHost.SceneBuilder creates the scene's objects.
+namespace UnityEngine.SceneManagement {
+    public enum LoadSceneMode { Single, Additive }
+
+    public struct Scene {
+        internal Scene(string name) { this.name = name; }
+
+        public string name { get; }
+        public bool isLoaded => name == Engine.sceneName && Engine.sceneLoaded;
+
+        public GameObject[] GetRootGameObjects() {
+            bool active = name == Engine.sceneName;
+            return Engine.objects.FindAll(g => active && !g.destroyed && !g.dontDestroy && g.transform.parent == null).ToArray();
+        }
+    }
+
+    public static class SceneManager {
+        public static Scene GetActiveScene() { return new Scene(Engine.sceneName); }
+
+        public static void LoadScene(string sceneName) {
+            Engine.pendingScene = sceneName;
+            Engine.pendingOperation = null;
+        }
+        public static void LoadScene(string sceneName, LoadSceneMode mode) { LoadScene(sceneName); }
+
+        public static AsyncOperation LoadSceneAsync(string sceneName) {
+            Engine.pendingScene = sceneName;
+            return Engine.pendingOperation = new AsyncOperation();
+        }
+    }
+}
