@@ -17,6 +17,7 @@ public class TestGame : IDisposable {
         Directory.CreateDirectory(_dataPath);
         EngineHost.PersistentDataPath = _dataPath;
         UnityEngine.Random.InitState(1);
+        SL.SetLanguage("fr");
         EngineHost.SceneBuilder = Scenes.Build;
         Application.logMessageReceived += OnLog;
     }
