@@ -343,6 +343,7 @@ public class GameManager : MonoBehaviour {
 			case "falling":
 				enemyPrefabToInstantiate = fallingWolfPrefab;
 				break;
+			case "dead":
 			case "dying":
 				enemyPrefabToInstantiate = dyingWolfPrefab;
 				break;
