@@ -24,7 +24,9 @@ public static class Prefabs {
         gm.runningSheepPrefab = LiveSheep("RunningSheep", holder, 1.5f, "Running", true, null);
         gm.runningToEndSheepPrefab = LiveSheep("RunningToEndSheep", holder, 2f, "Running", true, null);
         gm.fallingSheepPrefab = LiveSheep("FallingSheep", holder, 0, "Falling", false, s => Make.Add<FallingSheepController>(s));
-        gm.fallingHappySheepPrefab = LiveSheep("FallingHappySheep", holder, 0, "FallingHappy", false, s => Make.Add<FallingSheepController>(s));
+        // A happy sheep jumps from the floor: it must not land before it has left it.
+        gm.fallingHappySheepPrefab = LiveSheep("FallingHappySheep", holder, 0, "FallingHappy", false,
+            s => Make.Add<FallingSheepController>(s, f => f.CheckFloorAfterSeconds = 0.3f));
 
         gm.deadSheepPrefab = DeadSheep("DeadSheep", holder);
         gm.deadBackSheepPrefab = DeadSheep("DeadBackSheep", holder);
