@@ -163,6 +163,10 @@ namespace TouchScript.Gestures {
             if (waiting && Time.unscaledTime - downTime >= TimeToPress - 0.001f) {
                 waiting = false;
                 Fire(LongPressed);
+                // A recognised long press keeps its touches from panning or pinching
+                foreach (var transformGesture in GetComponents<TransformGesture>()) {
+                    transformGesture.ResetGesture();
+                }
             }
         }
 

@@ -4,7 +4,9 @@ using System.Collections.Generic;
 
 namespace UnityEngine {
     public static class Input {
-        internal static Vector3 mouse;
+        // No pointer over the window until the host moves it there
+        static readonly Vector3 Outside = new Vector3(-1, -1, 0);
+        internal static Vector3 mouse = Outside;
         internal static float pendingScroll;
         static Vector2 scroll;
         internal static HashSet<string> pendingKeys = new HashSet<string>();
@@ -33,7 +35,7 @@ namespace UnityEngine {
             EndFrame();
             pendingKeys.Clear();
             pendingScroll = 0f;
-            mouse = Vector3.zero;
+            mouse = Outside;
         }
     }
 
