@@ -185,5 +185,11 @@ public class MenuTests : TestGame {
         Assert.Contains(Log, line => line.Contains("GameAnalytics") && line.Contains("Menu:LevelSelectionMenu:Open"));
         Assert.Contains("######## NewProgressionEvent - Status: Start - World1:Level5", Log);
         Assert.Contains(Log, line => line.Contains("GameAnalytics") && line.Contains("Level5"));
+
+        EngineHost.DebugBuild = true;
+        Log.Clear();
+        Do("click InGameGUI Exit");
+        Assert.Contains("######## NewDesignEvent - EventName: Menu:MainMenu:Open", Log);
+        Assert.DoesNotContain(Log, line => line.Contains("GameAnalytics"));
     }
 }

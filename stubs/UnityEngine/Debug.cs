@@ -4,7 +4,7 @@ using System;
 
 namespace UnityEngine {
     public static class Debug {
-        public static bool isDebugBuild => false;
+        public static bool isDebugBuild => EngineHost.DebugBuild;
 
         public static void Log(object message) { Write(message, "", LogType.Log); }
         public static void Log(object message, Object context) { Log(message); }

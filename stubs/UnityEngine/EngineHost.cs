@@ -9,6 +9,8 @@ namespace UnityEngine {
         public static event Action<string> SceneLoaded;
         public static string PersistentDataPath { get; set; } = Path.Combine(Path.GetTempPath(), "HungrySheeps");
         public static bool QuitRequested { get; set; }
+        // A development build (Debug.isDebugBuild); a release player by default
+        public static bool DebugBuild { get; set; }
         public static int ScreenWidth { get; set; } = 1280;
         public static int ScreenHeight { get; set; } = 720;
 
@@ -23,6 +25,7 @@ namespace UnityEngine {
         public static void Reset() {
             Engine.Reset();
             QuitRequested = false;
+            DebugBuild = false;
             ScreenWidth = 1280;
             ScreenHeight = 720;
         }
