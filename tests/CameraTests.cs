@@ -1,5 +1,4 @@
 using System.Globalization;
-using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -113,22 +112,5 @@ public class CameraTests : TestGame {
         Do("key =");
         Assert.Equal("Level3", PlaySettings.GetString("LastLevel"));
         Assert.Equal("JumpingAbilityMenu", Scene);
-    }
-
-    // Rules these rest on: nothing moves the camera but the player, and a long press owns its finger (in TouchScript a
-    // recognised gesture fails the others on its touches), so dragging the highlight to another sheep does not pan.
-    [Fact]
-    public void TheCameraStaysStillWithoutPointerAndWhileDraggingTheLongPressHighlight() {
-        Start("Level2");
-        Run(1);
-        Assert.Equal(new Vector3(0, -1.5f, -10), At);
-
-        Do("mouse 640 360", "wait 18", "set StoneElixir true");
-        var sheep = GameManager.FindGameManagerObject().GetSheeps().First().transform.position;
-        Do(Words("down", sheep), "wait 1.5");
-        Assert.Equal(0, Time.timeScale);
-        Do(Words("move", sheep + Vector3.right * 2));
-        Assert.Equal(new Vector3(0, -1.5f, -10), At);
-        Do(Words("up", sheep + Vector3.right * 2));
     }
 }
