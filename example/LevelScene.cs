@@ -33,6 +33,8 @@ public static class LevelScene {
     static LevelProperties Properties(Transform prefabs) {
         var help = new GameObject("Help", typeof(RectTransform));
         help.transform.SetParent(prefabs, false);
+        Make.Add<HelpScreenController>(help);
+        Make.Add<AdjustWidthHeightToScreenSize>(help);
         Make.Text("Text", help.transform, "Tap an elixir, then a sheep. Bring enough sheep to the door.");
         return Make.Add<LevelProperties>(Make.Object("LevelProperties"), p => {
             p.nbSheepToSave = 3;
