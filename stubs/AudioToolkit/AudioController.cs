@@ -18,15 +18,15 @@ public class AudioController : SingletonMonoBehaviour<AudioController> {
     }
 
     public static AudioObject Play(string audioID, float volume, float delay = 0, float startTime = 0) {
-        return Make(audioID, Vector3.zero, null, volume, delay, SoundLength);
+        return Make(audioID, Vector3.zero, null, delay, SoundLength);
     }
 
     public static AudioObject Play(string audioID, Transform parentObj, float volume = 1, float delay = 0, float startTime = 0) {
-        return Make(audioID, parentObj.position, parentObj, volume, delay, SoundLength);
+        return Make(audioID, parentObj.position, parentObj, delay, SoundLength);
     }
 
     public static AudioObject Play(string audioID, Vector3 worldPosition, Transform parentObj = null, float volume = 1, float delay = 0, float startTime = 0) {
-        return Make(audioID, worldPosition, parentObj, volume, delay, SoundLength);
+        return Make(audioID, worldPosition, parentObj, delay, SoundLength);
     }
 
     public static AudioObject PlayMusic(string audioID, float volume = 1, float delay = 0, float startTime = 0) {
@@ -39,7 +39,7 @@ public class AudioController : SingletonMonoBehaviour<AudioController> {
 
     public static AudioObject PlayMusic(string audioID, Vector3 worldPosition, Transform parentObj = null, float volume = 1, float delay = 0, float startTime = 0) {
         StopMusic();
-        return currentMusic = Make(audioID, worldPosition, parentObj, volume, delay, float.PositiveInfinity);
+        return currentMusic = Make(audioID, worldPosition, parentObj, delay, float.PositiveInfinity);
     }
 
     public static AudioObject PlayMusicPlaylist(string playlistName) {
@@ -56,7 +56,7 @@ public class AudioController : SingletonMonoBehaviour<AudioController> {
 
     public static AudioObject PlayAmbienceSound(string audioID, Vector3 worldPosition, Transform parentObj = null, float volume = 1, float delay = 0, float startTime = 0) {
         StopAmbienceSound();
-        return currentAmbienceSound = Make(audioID, worldPosition, parentObj, volume, delay, float.PositiveInfinity);
+        return currentAmbienceSound = Make(audioID, worldPosition, parentObj, delay, float.PositiveInfinity);
     }
 
     // speed: the fade-out time in seconds.
@@ -80,7 +80,7 @@ public class AudioController : SingletonMonoBehaviour<AudioController> {
         return true;
     }
 
-    static AudioObject Make(string audioID, Vector3 position, Transform parent, float volume, float delay, float length) {
+    static AudioObject Make(string audioID, Vector3 position, Transform parent, float delay, float length) {
         GameObject soundObject = new GameObject("AudioObject " + audioID);
         if (parent != null) {
             soundObject.transform.SetParent(parent, false);
@@ -90,7 +90,6 @@ public class AudioController : SingletonMonoBehaviour<AudioController> {
         soundObject.transform.position = position;
         AudioObject audioObject = soundObject.AddComponent<AudioObject>();
         audioObject.audioID = audioID;
-        audioObject.volume = volume;
         audioObject.remaining = delay + length;
         return audioObject;
     }

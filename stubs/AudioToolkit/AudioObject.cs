@@ -5,7 +5,6 @@ using UnityEngine;
 
 public class AudioObject : MonoBehaviour {
     public string audioID;
-    public float volume = 1;
     public float pitch = 1;
     [NonSerialized] internal float remaining;
     [NonSerialized] float fadeLeft;
@@ -13,10 +12,6 @@ public class AudioObject : MonoBehaviour {
 
     public bool IsPlaying() {
         return !stopped && this != null;
-    }
-
-    public void Stop() {
-        Stop(0);
     }
 
     public void Stop(float fadeOutLength) {
@@ -34,7 +29,6 @@ public class AudioObject : MonoBehaviour {
     void Update() {
         float deltaTime = Time.unscaledDeltaTime;
         if (fadeLeft > 0) {
-            volume *= Math.Max(fadeLeft - deltaTime, 0) / fadeLeft;
             fadeLeft -= deltaTime;
             if (fadeLeft <= 0) {
                 Stop(0);

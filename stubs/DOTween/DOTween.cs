@@ -62,7 +62,7 @@ namespace DG.Tweening.Plugins.Options {
 }
 
 namespace DG.Tweening {
-    public enum Ease { Unset, Linear, InOutSine, OutQuad }
+    public enum Ease { Linear, InOutSine, OutQuad }
 
     public abstract class Tween {
         public object target;

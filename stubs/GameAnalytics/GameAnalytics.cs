@@ -10,7 +10,7 @@ namespace GameAnalyticsSDK.Setup {
 }
 
 namespace GameAnalyticsSDK {
-    public enum GAProgressionStatus { Undefined = 0, Start = 1, Complete = 2, Fail = 3 }
+    public enum GAProgressionStatus { Start = 1, Fail = 3 }
 
     public class GameAnalytics : MonoBehaviour {
         public static Setup.Settings SettingsGA { get; private set; } = new Setup.Settings();

@@ -9,13 +9,11 @@ using UnityEngine;
 
 namespace TouchScript {
     public class TouchPoint {
-        public int Id { get; private set; }
         public Vector2 Position { get; internal set; }
         public Vector2 PreviousPosition { get; internal set; }
         internal float time;
 
-        internal TouchPoint(int id, Vector2 position) {
-            Id = id;
+        internal TouchPoint(Vector2 position) {
             Position = position;
             PreviousPosition = position;
         }
@@ -84,7 +82,7 @@ namespace TouchScript {
             foreach (HostTouch host in arrived) {
                 TouchPoint touch;
                 if (host.phase == Phase.Down) {
-                    touch = new TouchPoint(host.id, host.position);
+                    touch = new TouchPoint(host.position);
                     touches[host.id] = touch;
                 } else if (!touches.TryGetValue(host.id, out touch)) {
                     continue;

@@ -44,10 +44,6 @@ namespace UnityEngine {
         }
 
         public void SetBool(string name, bool value) { parameters[name] = value; }
-        public bool GetBool(string name) { return parameters.TryGetValue(name, out object v) && v is bool b && b; }
-        public void SetFloat(string name, float value) { parameters[name] = value; }
-        public void SetInteger(string name, int value) { parameters[name] = value; }
-        public void SetTrigger(string name) { parameters[name] = true; }
 
         // Called by the frame: events whose time is in (previous, now] fire ([previous, now] just after Play).
         // An animator that missed a frame (inactive or disabled) starts again from its default state, as in Unity.

@@ -7,17 +7,12 @@ namespace UnityEngine {
         public static bool isDebugBuild => EngineHost.DebugBuild;
 
         public static void Log(object message) { Write(message, "", LogType.Log); }
-        public static void Log(object message, Object context) { Log(message); }
-        public static void LogFormat(string format, params object[] args) { Log(string.Format(format, args)); }
         public static void LogWarning(object message) { Write(message, "", LogType.Warning); }
-        public static void LogWarning(object message, Object context) { LogWarning(message); }
         public static void LogError(object message) { Write(message, "", LogType.Error); }
-        public static void LogError(object message, Object context) { LogError(message); }
         public static void LogException(Exception exception) {
             string stack = exception.StackTrace ?? "";
             Write(exception.GetType().Name + ": " + exception.Message, stack, LogType.Exception);
         }
-        public static void LogException(Exception exception, Object context) { LogException(exception); }
 
         static void Write(object message, string stackTrace, LogType type) {
             string text = message == null ? "Null" : message.ToString();

@@ -118,12 +118,12 @@ namespace UnityEngine {
             }
         }
 
-        internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine, string methodName) {
+        internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine) {
             if (!owner.gameObject.activeInHierarchy) {
                 Debug.LogError("Coroutine couldn't be started because the the game object '" + owner.name + "' is inactive!");
                 return null;
             }
-            var c = new Coroutine { owner = owner, routine = routine, methodName = methodName };
+            var c = new Coroutine { owner = owner, routine = routine };
             coroutines.Add(c);
             Advance(c);
             return c;
@@ -156,10 +156,8 @@ namespace UnityEngine {
             c.frame = Time.frameCount;
             if (wait is WaitForSeconds w) {
                 c.until = Time.now + w.seconds;
-            } else if (wait is WaitForSecondsRealtime r) {
-                c.until = Time.unscaledNow + r.seconds;
             } else if (wait is IEnumerator nested) {
-                wait = StartCoroutine(c.owner, nested, null);
+                wait = StartCoroutine(c.owner, nested);
             }
             c.wait = wait;
             if (wait is Coroutine child && !child.done) {
@@ -186,9 +184,6 @@ namespace UnityEngine {
             }
             if (w is WaitForSeconds) {
                 return Time.now >= c.until - 1e-6;
-            }
-            if (w is WaitForSecondsRealtime) {
-                return Time.unscaledNow >= c.until - 1e-6;
             }
             if (w is Coroutine child) {
                 return child.done;
@@ -348,8 +343,6 @@ namespace UnityEngine {
             Input.EndFrame();
             if (pendingScene != null && (pendingOperation == null || pendingOperation.allowSceneActivation)) {
                 LoadScene(pendingScene);
-            } else if (pendingOperation != null) {
-                pendingOperation.progress = 0.9f;
             }
         }
 
@@ -382,7 +375,6 @@ namespace UnityEngine {
             }
             sceneLoaded = true;
             if (operation != null) {
-                operation.progress = 1f;
                 operation.isDone = true;
             }
             EngineHost.RaiseSceneLoaded(name);

@@ -8,7 +8,6 @@ namespace UnityEngine {
         [NonSerialized] internal bool active = true, dontDestroy, destroying;
         [NonSerialized] Transform m_Transform;
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name) {
             this.name = name;
             m_Transform = new Transform();
@@ -23,7 +22,6 @@ namespace UnityEngine {
         }
 
         public Transform transform => m_Transform;
-        public GameObject gameObject => this;
         public string tag { get; set; } = "Untagged";
         public int layer { get; set; }
         public bool activeSelf => active;
@@ -35,8 +33,6 @@ namespace UnityEngine {
                 Engine.RefreshTree(this);
             }
         }
-
-        public bool CompareTag(string tag) { return this.tag == tag; }
 
         public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
         public Component AddComponent(Type componentType) {
@@ -125,7 +121,6 @@ namespace UnityEngine {
             }
         }
 
-        public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
         public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) {
             if (destroyed || !activeInHierarchy) {
                 return;
@@ -146,9 +141,6 @@ namespace UnityEngine {
         }
         public static GameObject[] FindGameObjectsWithTag(string tag) {
             return Engine.objects.FindAll(g => !g.destroyed && g.tag == tag && g.activeInHierarchy).ToArray();
-        }
-        public static GameObject FindWithTag(string tag) {
-            return Engine.objects.Find(g => !g.destroyed && g.tag == tag && g.activeInHierarchy);
         }
     }
 }

@@ -15,9 +15,6 @@ namespace UnityEngine {
         public static Vector3 mousePosition => mouse;
         public static Vector2 mouseScrollDelta => scroll;
         public static bool GetKeyDown(string name) { return keys.Contains(name.ToLowerInvariant()); }
-        public static bool GetKey(string name) { return GetKeyDown(name); }
-        public static bool GetMouseButton(int button) { return false; }
-        public static float GetAxis(string axisName) { return 0f; }
 
         internal static void BeginFrame() {
             keys = new HashSet<string>(pendingKeys);
@@ -41,6 +38,5 @@ namespace UnityEngine {
 
     public static class Screen {
         public static int width => EngineHost.ScreenWidth;
-        public static int height => EngineHost.ScreenHeight;
     }
 }

@@ -18,24 +18,7 @@ namespace UnityEngine {
             layerNames[12] = "Effects";
         }
 
-        public int value;
-
-        public static implicit operator int(LayerMask mask) => mask.value;
-        public static implicit operator LayerMask(int intVal) => new LayerMask { value = intVal };
-
         public static int NameToLayer(string layerName) =>
             string.IsNullOrEmpty(layerName) ? -1 : Array.IndexOf(layerNames, layerName);
-        public static string LayerToName(int layer) => layer >= 0 && layer < 32 ? layerNames[layer] ?? "" : "";
-
-        public static int GetMask(params string[] layerNames) {
-            int mask = 0;
-            foreach (string name in layerNames) {
-                int layer = NameToLayer(name);
-                if (layer >= 0) {
-                    mask |= 1 << layer;
-                }
-            }
-            return mask;
-        }
     }
 }

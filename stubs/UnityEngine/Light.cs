@@ -1,7 +1,6 @@
-// Stand-in for UnityEngine.Light (Unity engine): colour and intensity, no lighting.
+// Stand-in for UnityEngine.Light (Unity engine): colour, no lighting.
 namespace UnityEngine {
     public class Light : Behaviour {
         public Color color { get; set; } = Color.white;
-        public float intensity { get; set; } = 1f;
     }
 }

@@ -1,11 +1,9 @@
 // Stand-in for UnityEngine.Physics2D (Unity 2D physics): gravity, the fixed step (bodies, push-out, collision and trigger messages), raycasts.
-using System;
 using System.Collections.Generic;
 
 namespace UnityEngine {
     public static class Physics2D {
         public const int DefaultRaycastLayers = -5;
-        public const int AllLayers = -1;
         public static Vector2 gravity = new Vector2(0f, -9.81f);
         public static bool queriesHitTriggers = true;
 
@@ -86,8 +84,7 @@ namespace UnityEngine {
                 collider.UpdateShape();
                 if (Cast(collider.shape, origin, dir, out float t, out Vector2 normal) && t <= distance) {
                     hits.Add(new RaycastHit2D {
-                        collider = collider, point = origin + dir * t, normal = normal, distance = t,
-                        fraction = distance > 0f && !float.IsInfinity(distance) ? t / distance : 0f
+                        collider = collider, point = origin + dir * t, normal = normal, distance = t
                     });
                 }
             }
@@ -222,12 +219,11 @@ namespace UnityEngine {
                     messages.Add(new Message { receiver = pair.a, name = name, argument = pair.b });
                     messages.Add(new Message { receiver = pair.b, name = name, argument = pair.a });
                 } else if (!known) {
-                    Depth(pair.a.shape, pair.b.shape, out Vector2 normal);
                     Vector2 min = new Vector2(Mathf.Max(pair.a.shape.min.x, pair.b.shape.min.x), Mathf.Max(pair.a.shape.min.y, pair.b.shape.min.y));
                     Vector2 max = new Vector2(Mathf.Min(pair.a.shape.max.x, pair.b.shape.max.x), Mathf.Min(pair.a.shape.max.y, pair.b.shape.max.y));
                     Vector2 point = (min + max) * 0.5f;
-                    messages.Add(new Message { receiver = pair.a, name = "OnCollisionEnter2D", argument = MakeCollision(pair.a, pair.b, normal, point) });
-                    messages.Add(new Message { receiver = pair.b, name = "OnCollisionEnter2D", argument = MakeCollision(pair.b, pair.a, -normal, point) });
+                    messages.Add(new Message { receiver = pair.a, name = "OnCollisionEnter2D", argument = MakeCollision(pair.a, pair.b, point) });
+                    messages.Add(new Message { receiver = pair.b, name = "OnCollisionEnter2D", argument = MakeCollision(pair.b, pair.a, point) });
                 }
             }
             // A pair that ended: Exit to both sides, unless one of them was destroyed.
@@ -252,11 +248,10 @@ namespace UnityEngine {
             }
         }
 
-        static Collision2D MakeCollision(Collider2D self, Collider2D other, Vector2 normal, Vector2 point) {
+        static Collision2D MakeCollision(Collider2D self, Collider2D other, Vector2 point) {
             return new Collision2D {
-                collider = other, otherCollider = self, rigidbody = other.body, otherRigidbody = self.body,
                 relativeVelocity = VelocityOf(other.body) - VelocityOf(self.body),
-                contacts = new[] { new ContactPoint2D { point = point, normal = normal, collider = other, otherCollider = self } }
+                contacts = new[] { new ContactPoint2D { point = point } }
             };
         }
 

@@ -3,7 +3,7 @@
 using System;
 
 namespace UnityEngine {
-    public struct Quaternion : IEquatable<Quaternion> {
+    public struct Quaternion {
         public float x;
         public float y;
         public float z;
@@ -40,7 +40,6 @@ namespace UnityEngine {
                 return new Vector3(NormalizeAngle(ex * Mathf.Rad2Deg), NormalizeAngle(ey * Mathf.Rad2Deg),
                     NormalizeAngle(ez * Mathf.Rad2Deg));
             }
-            set { this = Euler(value); }
         }
 
         static float NormalizeAngle(float degrees) {
@@ -52,9 +51,6 @@ namespace UnityEngine {
         }
 
         public static Quaternion Inverse(Quaternion q) => new Quaternion(-q.x, -q.y, -q.z, q.w);
-        public static float Dot(Quaternion a, Quaternion b) => a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w;
-        public static float Angle(Quaternion a, Quaternion b) =>
-            (float)Math.Acos(Math.Min(Math.Abs(Dot(a, b)), 1f)) * 2f * Mathf.Rad2Deg;
 
         public static Quaternion operator *(Quaternion a, Quaternion b) => new Quaternion(
             a.w * b.x + a.x * b.w + a.y * b.z - a.z * b.y,
@@ -67,14 +63,5 @@ namespace UnityEngine {
             Vector3 t = 2f * Vector3.Cross(u, v);
             return v + q.w * t + Vector3.Cross(u, t);
         }
-
-        public static bool operator ==(Quaternion a, Quaternion b) => Dot(a, b) > 0.999999f;
-        public static bool operator !=(Quaternion a, Quaternion b) => !(a == b);
-
-        public bool Equals(Quaternion other) => x == other.x && y == other.y && z == other.z && w == other.w;
-        public override bool Equals(object other) => other is Quaternion q && Equals(q);
-        public override int GetHashCode() => HashCode.Combine(x, y, z, w);
-        public override string ToString() => "(" + Mathf.Format(x, "F5") + ", " + Mathf.Format(y, "F5") +
-            ", " + Mathf.Format(z, "F5") + ", " + Mathf.Format(w, "F5") + ")";
     }
 }

@@ -1,6 +1,4 @@
-// Stand-in for UnityEngine.Random (Unity engine): seedable random numbers (InitState), Range, value, unit circle/sphere.
-using System;
-
+// Stand-in for UnityEngine.Random (Unity engine): seedable random numbers (InitState), Range, value, unit sphere.
 namespace UnityEngine {
     public static class Random {
         static System.Random generator = new System.Random();
@@ -21,34 +19,12 @@ namespace UnityEngine {
             return minInclusive;
         }
 
-        public static Vector2 insideUnitCircle {
-            get {
-                while (true) {
-                    Vector2 v = new Vector2(Range(-1f, 1f), Range(-1f, 1f));
-                    if (v.sqrMagnitude <= 1f) {
-                        return v;
-                    }
-                }
-            }
-        }
-
         public static Vector3 insideUnitSphere {
             get {
                 while (true) {
                     Vector3 v = new Vector3(Range(-1f, 1f), Range(-1f, 1f), Range(-1f, 1f));
                     if (v.sqrMagnitude <= 1f) {
                         return v;
-                    }
-                }
-            }
-        }
-
-        public static Vector3 onUnitSphere {
-            get {
-                while (true) {
-                    Vector3 v = insideUnitSphere;
-                    if (v.sqrMagnitude > 1e-4f) {
-                        return v.normalized;
                     }
                 }
             }

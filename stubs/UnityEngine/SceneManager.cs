@@ -1,8 +1,6 @@
 // Stand-in for UnityEngine.SceneManagement (Unity engine): one active scene; a load (plain or async) happens at the
 // end of the frame and the host's EngineHost.SceneBuilder creates the scene's objects.
 namespace UnityEngine.SceneManagement {
-    public enum LoadSceneMode { Single, Additive }
-
     public struct Scene {
         internal Scene(string name) { this.name = name; }
 
@@ -22,7 +20,6 @@ namespace UnityEngine.SceneManagement {
             Engine.pendingScene = sceneName;
             Engine.pendingOperation = null;
         }
-        public static void LoadScene(string sceneName, LoadSceneMode mode) { LoadScene(sceneName); }
 
         public static AsyncOperation LoadSceneAsync(string sceneName) {
             Engine.pendingScene = sceneName;

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.SpriteRenderer (Unity engine): no drawing; sprite, colour, flips, and bounds of a
+// Stand-in for UnityEngine.SpriteRenderer (Unity engine): no drawing; sprite, colour and bounds of a
 // host-set size (default 1x1) times the object's scale, centred on the object.
 using System;
 
@@ -6,8 +6,6 @@ namespace UnityEngine {
     public class SpriteRenderer : Renderer {
         public Sprite sprite { get; set; }
         public Color color { get; set; } = Color.white;
-        public bool flipX { get; set; }
-        public bool flipY { get; set; }
         public Vector2 size { get; set; } = new Vector2(1, 1);
 
         public override Bounds bounds {

@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine.Transform and RectTransform (Unity engine): parent hierarchy, local/world position,
-// rotation, scale, sibling order; RectTransform keeps anchoredPosition (its local x, y), sizeDelta and the offsets.
+// rotation, scale, sibling order; RectTransform keeps anchoredPosition (its local x, y) and the offsets.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -39,13 +39,11 @@ namespace UnityEngine {
             set { m_LocalRotation = m_Parent == null ? value : Quaternion.Inverse(m_Parent.rotation) * value; }
         }
         public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
-        public Vector3 localEulerAngles { get { return m_LocalRotation.eulerAngles; } set { m_LocalRotation = Quaternion.Euler(value); } }
         public Vector3 lossyScale => m_Parent == null ? m_LocalScale : Vector3.Scale(m_Parent.lossyScale, m_LocalScale);
         public Vector3 right => rotation * Vector3.right;
         public Vector3 up => rotation * Vector3.up;
-        public Vector3 forward => rotation * Vector3.forward;
 
-        public Transform parent { get { return m_Parent; } set { SetParent(value, true); } }
+        public Transform parent { get { return m_Parent; } }
         public Transform root => m_Parent == null ? this : m_Parent.root;
         public int childCount => children.Count;
         public Transform GetChild(int index) { return children[index]; }
@@ -70,7 +68,6 @@ namespace UnityEngine {
             Engine.RefreshTree(gameObject);
         }
 
-        public int GetSiblingIndex() { return m_Parent == null ? 0 : m_Parent.children.IndexOf(this); }
         public void SetSiblingIndex(int index) {
             if (m_Parent != null) {
                 m_Parent.children.Remove(this);
@@ -128,7 +125,6 @@ namespace UnityEngine {
             get { return localPosition; }
             set { localPosition = new Vector3(value.x, value.y, localPosition.z); }
         }
-        public Vector2 sizeDelta { get { return m_SizeDelta; } set { m_SizeDelta = value; } }
         public Vector2 offsetMin {
             get { return anchoredPosition - Vector2.Scale(m_SizeDelta, pivot); }
             set {

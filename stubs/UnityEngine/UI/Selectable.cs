@@ -4,16 +4,12 @@ using UnityEngine.EventSystems;
 namespace UnityEngine.UI {
     public struct ColorBlock {
         public Color normalColor;
-        public Color highlightedColor;
-        public Color pressedColor;
         public Color disabledColor;
 
         public static ColorBlock defaultColorBlock {
             get {
                 ColorBlock block;
                 block.normalColor = new Color(1f, 1f, 1f, 1f);
-                block.highlightedColor = new Color(245f / 255f, 245f / 255f, 245f / 255f, 1f);
-                block.pressedColor = new Color(200f / 255f, 200f / 255f, 200f / 255f, 1f);
                 block.disabledColor = new Color(200f / 255f, 200f / 255f, 200f / 255f, 128f / 255f);
                 return block;
             }
@@ -23,7 +19,5 @@ namespace UnityEngine.UI {
     public class Selectable : UIBehaviour {
         public bool interactable { get; set; } = true;
         public ColorBlock colors { get; set; } = ColorBlock.defaultColorBlock;
-
-        public virtual bool IsInteractable() { return interactable; }
     }
 }

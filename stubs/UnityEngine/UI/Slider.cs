@@ -14,30 +14,26 @@ namespace UnityEngine.UI {
 
         public float minValue {
             get { return m_MinValue; }
-            set { m_MinValue = value; Set(m_Value, true); }
+            set { m_MinValue = value; Set(m_Value); }
         }
 
         public float maxValue {
             get { return m_MaxValue; }
-            set { m_MaxValue = value; Set(m_Value, true); }
+            set { m_MaxValue = value; Set(m_Value); }
         }
 
         public float value {
             get { return m_Value; }
-            set { Set(value, true); }
+            set { Set(value); }
         }
 
-        public void SetValueWithoutNotify(float input) { Set(input, false); }
-
-        private void Set(float input, bool sendCallback) {
+        private void Set(float input) {
             float newValue = Mathf.Clamp(input, m_MinValue, m_MaxValue);
             if (m_Value == newValue) {
                 return;
             }
             m_Value = newValue;
-            if (sendCallback) {
-                onValueChanged.Invoke(newValue);
-            }
+            onValueChanged.Invoke(newValue);
         }
     }
 }

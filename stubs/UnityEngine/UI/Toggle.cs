@@ -12,19 +12,15 @@ namespace UnityEngine.UI {
 
         public bool isOn {
             get { return m_IsOn; }
-            set { Set(value, true); }
+            set { Set(value); }
         }
 
-        public void SetIsOnWithoutNotify(bool value) { Set(value, false); }
-
-        private void Set(bool value, bool sendCallback) {
+        private void Set(bool value) {
             if (m_IsOn == value) {
                 return;
             }
             m_IsOn = value;
-            if (sendCallback) {
-                onValueChanged.Invoke(value);
-            }
+            onValueChanged.Invoke(value);
         }
     }
 }
