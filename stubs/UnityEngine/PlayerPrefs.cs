@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine.PlayerPrefs (Unity engine): typed values kept in a text file (one key a line:
-// type, key, value separated by tabs) under EngineHost.PersistentDataPath; read lazily, written on each change.
+// type, key, value separated by tabs) under EngineHost.PersistentDataPath; read lazily, written by Save.
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
@@ -39,12 +39,11 @@ namespace UnityEngine {
         public static float GetFloat(string key, float defaultValue = 0f) { return Values.TryGetValue(key, out object v) && v is float f ? f : defaultValue; }
         public static string GetString(string key, string defaultValue = "") { return Values.TryGetValue(key, out object v) && v is string s ? s : defaultValue; }
         public static bool HasKey(string key) { return Values.ContainsKey(key); }
-        public static void DeleteKey(string key) { Values.Remove(key); Save(); }
-        public static void DeleteAll() { Values.Clear(); Save(); }
+        public static void DeleteKey(string key) { Values.Remove(key); }
+        public static void DeleteAll() { Values.Clear(); }
 
         static void Set(string key, object value) {
             Values[key] = value;
-            Save();
         }
 
         public static void Save() {
