@@ -9,7 +9,7 @@ public static class AbilityMenuScene {
 
     public static void Build(string sceneName) {
         string elixir = sceneName == "JumpingAbilityMenu" ? "Jump" : sceneName == "ThrowingAbilityMenu" ? "Throw" : "Pou";
-        var menu = Make.Object(sceneName, GameObject.Find("Canvas").transform);
+        var menu = Make.Object(sceneName, Scenes.Canvas());
         var controller = Make.Add<CommonAbilityMenuController>(menu, c => {
             c.ElixirNameToApply = elixir;
             c.StandByTimeWhenMakeAction = 2;

@@ -47,7 +47,7 @@ public static class LevelScene {
     // "InGameGUI" under the Canvas: rules, HUD (gauge, timer), elixir menu, pause / fast forward / help toggles, and
     // the pause, failed and success menus (prefabs kept in the level's prefab holder) with their placeholders.
     public static InGameGUIController Gui(Transform prefabs) {
-        var gui = Make.Object("InGameGUI", GameObject.Find("Canvas").transform);
+        var gui = Make.Object("InGameGUI", Scenes.Canvas());
         var rules = Make.Add<GameRulesController>(gui);
         var controller = gui.AddComponent<InGameGUIController>();
         rules._inGameGUIController = controller;

@@ -47,7 +47,7 @@ public static class Scenes {
         Make.Add<EventSystem>(Make.Object("EventSystem"));
     }
 
-    static Transform Canvas() {
+    public static Transform Canvas() {
         return GameObject.Find("Canvas").transform;
     }
 

@@ -19,10 +19,6 @@ public static class SpecialScenes {
         }
     }
 
-    static Transform Canvas() {
-        return GameObject.Find("Canvas").transform;
-    }
-
     static ParticleSystem[] Clouds() {
         var clouds = new ParticleSystem[4];
         for (var i = 0; i < clouds.Length; i++) {
@@ -72,7 +68,7 @@ public static class SpecialScenes {
 
         var clouds = Clouds();
         var mainLight = Make.Add<Light>(Make.Object("MainLight", null, 0, 12));
-        var sign = Make.Object("ShowMoreBatSign", Canvas());
+        var sign = Make.Object("ShowMoreBatSign", Scenes.Canvas());
         Make.Text("Text", sign.transform, "More bats this way!");
         sign.SetActive(false);
         var poof = Make.Object("Poof", prefabs, 0, 0, "Untagged", "Effects");
@@ -150,7 +146,7 @@ public static class SpecialScenes {
         Make.Text("Text", count.transform);
         Make.Add<DestroyGameObject>(count);
         Make.Clip(count, "FadeOut", 1, false, Make.Event(1, "DestroyNow"));
-        var counter = Make.Object("SheepCounter", Canvas());
+        var counter = Make.Object("SheepCounter", Scenes.Canvas());
 
         var fence = Make.Object("CountingFence", null, FenceX, -1.5f);
         Make.Sprite(fence, 0.3f, 1, -3);
@@ -210,7 +206,7 @@ public static class SpecialScenes {
     // The bad guy's speech: typed letter by letter; NextMessage (the bubble's button) ends a text or goes on.
     // The last text makes him dance.
     static GameObject Bubble(GameManager gm) {
-        var bubble = Make.Object("BubbleSpeech", Canvas());
+        var bubble = Make.Object("BubbleSpeech", Scenes.Canvas());
         Make.Image("Background", bubble.transform);
         var text = Make.Text("Text", bubble.transform);
         var next = Make.Image("NextIndicator", bubble.transform).gameObject;
