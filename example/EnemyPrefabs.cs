@@ -69,9 +69,9 @@ public static class EnemyPrefabs {
         return wolf;
     }
 
-    // The wolf's field of view: a trigger in front of it, at its height.
+    // The wolf's field of view: a trigger in front of it, at its height, on the layer that meets the sheep only.
     static GameObject Sight(GameObject wolf) {
-        var sight = Make.Object("FieldOfView", wolf.transform, -SightLength / 2, 0);
+        var sight = Make.Object("FieldOfView", wolf.transform, -SightLength / 2, 0, "Untagged", "Ignore Raycast");
         Make.Box(sight, SightLength, WolfHeight, true);
         return sight;
     }

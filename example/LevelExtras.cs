@@ -5,12 +5,14 @@ using UnityEngine.EventSystems;
 // What the generic level holds besides its ground and hazards (LevelScene's layout: floor top y = -2 from the
 // enclosure to x = 6, the ledge x -6..-1):
 //   - a wolf on its own ledge past the floor's far end (x 8.5..14, top 0, above the water and lava), reached by a
-//     Jump given a little before the exit; jumps given further back fly under it into the water;
+//     Jump given a little before the exit; jumps given further back fly under it into the water. It stands at the
+//     ledge's far end with its back to the sheep: one landing walks up to it, sees it, runs back and waits on the
+//     ledge before the wolf turns to walk its rounds;
 //   - a cage hanging above the floor between the enclosure and the ledge: a sheep floating up in a bubble, or
 //     dropped onto it, hits it; broken, it frees the sheep it held;
 //   - an unknown zone on the floor the sheep walk through: the first one in reveals its sign.
 public static class LevelExtras {
-    public const float WolfLedgeLeft = 8.5f, WolfLedgeRight = 14, WolfLedgeTop = 0, WolfX = 12;
+    public const float WolfLedgeLeft = 8.5f, WolfLedgeRight = 14, WolfLedgeTop = 0, WolfX = 13.5f;
     public const float CageX = -9, CageY = 4, CageSize = 1.2f, ZoneX = -7;
 
     public static void Add() {
@@ -19,12 +21,11 @@ public static class LevelExtras {
         Make.Sprite(ledge, WolfLedgeRight - WolfLedgeLeft, 0.3f, -10);
         Make.Box(ledge, WolfLedgeRight - WolfLedgeLeft, 0.3f);
 
-        // The wolf waits facing the way sheep come, walks a round after 3 seconds.
+        // The wolf waits with its back to the way sheep come, walks a round after 40 seconds.
         var wolf = Object.Instantiate(gm.waitingWolfPrefab);
         wolf.name = "Wolf";
         wolf.transform.position = new Vector3(WolfX, WolfLedgeTop + EnemyPrefabs.WolfHeight / 2, 0);
-        wolf.GetComponent<FlippableCharacter>().SetDirection(-1);
-        wolf.GetComponent<WaitingWolfController>().secondsBeforeWalking = 3;
+        wolf.GetComponent<WaitingWolfController>().secondsBeforeWalking = 40;
 
         Cage(gm);
 

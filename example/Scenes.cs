@@ -7,6 +7,16 @@ using UnityEngine.UI;
 
 // Builds each scene by the name the game loads: the common part, the menus, and the dispatch to the other builders.
 public static class Scenes {
+    // What Unity's project settings hold, set once: the Physics 2D layer collision matrix. Sheep pass through each
+    // other (and a bubble); a wolf's sight (layer Ignore Raycast) meets the sheep only.
+    static Scenes() {
+        var sheeps = LayerMask.NameToLayer("Sheeps");
+        Physics2D.IgnoreLayerCollision(sheeps, sheeps);
+        for (var layer = 0; layer < 32; layer++) {
+            Physics2D.IgnoreLayerCollision(LayerMask.NameToLayer("Ignore Raycast"), layer, layer != sheeps);
+        }
+    }
+
     public static void Build(string sceneName) {
         Common(sceneName);
         switch (sceneName) {

@@ -158,6 +158,13 @@ public class ElixirTests : TestGame {
         var popped = Nearest(new Vector3(last.transform.position.x, floorY));
         Assert.Equal("walking", popped.GetComponent<SheepAI>().GetState());
         Assert.Equal(floorY, popped.transform.position.y, 1);
+
+        // In the open, a bubble rises past the sheep walking into it.
+        Level();
+        Run(18.4f);
+        var bubble = Give("Bubble", Leading());
+        GM.CreateSheep("walking", bubble.transform.position + Vector3.right, -1, Quaternion.identity);
+        Assert.True(Highest(2, () => Made("bubbleSheep").FirstOrDefault()) > floorY + 2);
     }
 
     [Fact]
@@ -257,7 +264,7 @@ public class ElixirTests : TestGame {
         RunUntil(() => Leading().transform.position.x > 3.4f);
         var seen = new HashSet<string>();
         Give("Jump", Leading());
-        Highest(4, () => null, seen);
+        Highest(7, () => null, seen);
         Assert.Contains("ElectricityExplosion(Clone)", seen);
         Assert.Contains("DyingWolf(Clone)", seen);
         Assert.True(electricity.transform.parent.position.y > LevelExtras.WolfLedgeTop);
@@ -274,7 +281,7 @@ public class ElixirTests : TestGame {
         seen.Clear();
         var puncher = Give("Punching", landed);
         Assert.Equal("punching", puncher.GetComponent<SheepAI>().GetState());
-        Highest(3, () => null, seen);
+        Highest(5, () => null, seen);
         Assert.Contains("DyingWolf(Clone)", seen);
     }
 }

@@ -42,11 +42,9 @@ public class EnemyTests : TestGame {
     // Job 16.
     [Fact]
     public void WolvesSeeSheepRunKillPatrolFallAndScareSheep() {
+        // A sheep walking up behind the ledge's wolf sees it, runs back and waits on the ledge.
         StartLevel();
-        var victim = NewSheep("walking", LevelExtras.WolfX - 1.5f, 0.5f, -1);
-        var guard = UnityEngine.Object.Instantiate(GM.waitingWolfPrefab, new Vector3(2, -1.5f, 0), Quaternion.identity);
-        guard.GetComponent<WaitingWolfController>().secondsBeforeWalking = 0;
-        var scared = NewSheep("walking", -0.5f, -1.5f);
+        var scared = NewSheep("walking", LevelExtras.WolfX - 2.5f, 0.5f);
         var seen = new List<string>();
         Action watch = () => {
             var now = StateOf(scared) + ":" + ById(scared).GetComponent<FlippableCharacter>().direction;
@@ -54,21 +52,27 @@ public class EnemyTests : TestGame {
                 seen.Add(now);
             }
         };
+        Assert.True(RunUntil(() => StateOf(scared) == "waiting", 6, watch));
+        Assert.Equal(new[] { "walking:1", "running:-1", "waiting:1" }, seen);
+        Assert.True(ById(scared).transform.position.y > LevelExtras.WolfLedgeTop);
 
-        // The waiting wolf sees the sheep walking away in front of it, runs and kills it.
-        Assert.True(RunUntil(() => ById(victim) == null, 1.5f, watch));
+        // Turned, the waiting wolf sees the sheep walking away in front of it, runs and kills it.
+        StartLevel();
+        LedgeWolf.GetComponent<FlippableCharacter>().SetDirection(-1);
+        var victim = NewSheep("walking", LevelExtras.WolfX - 3, 0.5f, -1);
+        Assert.True(RunUntil(() => ById(victim) == null, 1.5f));
         Assert.Equal("killing", LedgeWolf.State);
         Assert.Single(All<BloodlyDeadSheepController>());
         Assert.Equal(1, State.NbSheepKilled);
+        Run(0.02f);
         var angel = All<AngelSheepController>().Single().transform;
         var y = angel.position.y;
-        Assert.True(RunUntil(() => LedgeWolf.State == "waiting", 1.2f, watch));
+        Assert.True(RunUntil(() => LedgeWolf.State == "waiting", 1.2f));
         Assert.True(angel.position.y > y);
 
         // It walks a round after its seconds, and waits again after its distance.
-        Assert.True(RunUntil(() => LedgeWolf.State == "walking", 4.5f, watch));
-        Assert.True(RunUntil(() => LedgeWolf.State == "waiting", 3.5f, watch));
-        Assert.Equal(new[] { "walking:1", "running:-1", "waiting:1" }, seen.Take(3));
+        Assert.True(RunUntil(() => LedgeWolf.State == "walking", 4.5f));
+        Assert.True(RunUntil(() => LedgeWolf.State == "waiting", 3.5f));
 
         // A running wolf off the ledge's edge falls, lands below and waits.
         LedgeWolf.GetComponent<FlippableCharacter>().SetDirection(-1);
@@ -77,6 +81,11 @@ public class EnemyTests : TestGame {
         Assert.True(RunUntil(() => LedgeWolf.State == "falling", 2));
         Assert.True(RunUntil(() => LedgeWolf.State == "waiting", 3));
         Assert.True(LedgeWolf.transform.position.y < -4);
+
+        // Walking its round in the water beside the divider, it sees no sheep: it stays one wolf.
+        Assert.True(RunUntil(() => LedgeWolf.State == "walking", 5));
+        Run(0.5f);
+        Assert.Single(All<WolfAI>());
 
         // A hard hit kills it.
         LedgeWolf.transform.position += Vector3.up;

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Physics2D (Unity 2D physics): gravity, the fixed step (bodies, push-out, collision and trigger messages), raycasts.
+// Stand-in for UnityEngine.Physics2D (Unity 2D physics): gravity, the layer collision matrix, the fixed step (bodies, push-out, collision and trigger messages), raycasts.
 using System.Collections.Generic;
 
 namespace UnityEngine {
@@ -23,6 +23,19 @@ namespace UnityEngine {
         }
 
         static Dictionary<long, Pair> _pairs = new Dictionary<long, Pair>();
+        // The layer collision matrix (the project's Physics 2D settings, kept by Reset): bit b of entry a is set
+        // when layers a and b never meet.
+        static readonly int[] _ignoredLayers = new int[32];
+
+        public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true) {
+            if (ignore) {
+                _ignoredLayers[layer1] |= 1 << layer2;
+                _ignoredLayers[layer2] |= 1 << layer1;
+            } else {
+                _ignoredLayers[layer1] &= ~(1 << layer2);
+                _ignoredLayers[layer2] &= ~(1 << layer1);
+            }
+        }
 
         // Called by EngineHost.Reset.
         internal static void Reset() {
@@ -103,6 +116,8 @@ namespace UnityEngine {
             return colliders;
         }
 
+        static bool Meet(Collider2D a, Collider2D b) => (_ignoredLayers[a.gameObject.layer] & (1 << b.gameObject.layer)) == 0;
+
         static bool IsDynamic(Rigidbody2D body) => body != null && body.bodyType == RigidbodyType2D.Dynamic;
 
         static bool IsMoving(Rigidbody2D body) => body != null && body.bodyType != RigidbodyType2D.Static;
@@ -148,7 +163,7 @@ namespace UnityEngine {
                 float bestArea = -1f;
                 foreach (var collider in own) {
                     foreach (var solid in solids) {
-                        if (!Near(collider.shape, solid.shape, 0f) || Depth(collider.shape, solid.shape, out _) <= 0f) {
+                        if (!Meet(collider, solid) || !Near(collider.shape, solid.shape, 0f) || Depth(collider.shape, solid.shape, out _) <= 0f) {
                             continue;
                         }
                         float area = (Mathf.Min(collider.shape.max.x, solid.shape.max.x) - Mathf.Max(collider.shape.min.x, solid.shape.min.x))
@@ -188,7 +203,7 @@ namespace UnityEngine {
                 var a = sorted[i];
                 for (int j = i + 1; j < sorted.Count && sorted[j].shape.min.x <= a.shape.max.x + ContactSkin; j++) {
                     var b = sorted[j];
-                    if (a.body == b.body || (!IsMoving(a.body) && !IsMoving(b.body))) {
+                    if (a.body == b.body || (!IsMoving(a.body) && !IsMoving(b.body)) || !Meet(a, b)) {
                         continue;
                     }
                     bool trigger = a.isTrigger || b.isTrigger;
