@@ -30,8 +30,9 @@ public static class ElixirPrefabs {
     }
 
     // A real sheep: tag Sheep on layer Sheeps (the throwing sheep's raycasts find it and read its SheepAI),
-    // a body, its box, its direction and its AI; lost when it leaves the level.
-    static GameObject Sheep(string name, Transform holder, bool sprite = true, float bodyWidth = Prefabs.WalkingBodyWidth) {
+    // a body, its box, its direction, a walker when it walks (before its AI, as in the live sheep) and its AI;
+    // lost when it leaves the level.
+    static GameObject Sheep(string name, Transform holder, bool sprite = true, float bodyWidth = Prefabs.WalkingBodyWidth, float walkSpeed = -1) {
         var sheep = Make.Object(name, holder, 0, 0, "Sheep", "Sheeps");
         if (sprite) {
             Make.Sprite(sheep, Width, Height);
@@ -39,6 +40,9 @@ public static class ElixirPrefabs {
         Make.Body(sheep);
         Make.Box(sheep, bodyWidth, Height);
         Make.Add<FlippableCharacter>(sheep);
+        if (walkSpeed >= 0) {
+            Make.Add<WalkingCharacter>(sheep, w => w.moveSpeed = walkSpeed);
+        }
         Make.Add<SheepAI>(sheep);
         Make.Add<DestroyOnOutsideLevel>(sheep);
         return sheep;
@@ -93,8 +97,7 @@ public static class ElixirPrefabs {
     // Stands still (a walker with no speed): the sheep coming behind climb on it and are thrown forward. Its body
     // width puts the sheep that climbs (SmallJumpingSheepController moves it 1.175 forward) right on its top.
     static GameObject Throwing(Transform holder) {
-        var sheep = Sheep("throwingSheep", holder, true, 1.075f);
-        Make.Add<WalkingCharacter>(sheep, w => w.moveSpeed = 0);
+        var sheep = Sheep("throwingSheep", holder, true, 1.075f, 0);
         Make.Add<ThrowingSheepController>(sheep);
         return sheep;
     }
@@ -156,8 +159,7 @@ public static class ElixirPrefabs {
 
     // Walks with its fist in front (the sprite faces local -x): an enemy the fist touches dies.
     static GameObject Punching(Transform holder) {
-        var sheep = Sheep("punchingSheep", holder);
-        Make.Add<WalkingCharacter>(sheep);
+        var sheep = Sheep("punchingSheep", holder, true, Prefabs.WalkingBodyWidth, 0.5f);
         var punch = Make.Object("Punch", sheep.transform, -0.75f, 0, "Untagged", "Effects");
         Make.Sprite(punch, 0.4f, 0.4f);
         Make.Box(punch, 0.5f, 0.5f, true);

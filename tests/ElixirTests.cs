@@ -165,6 +165,12 @@ public class ElixirTests : TestGame {
         var bubble = Give("Bubble", Leading());
         GM.CreateSheep("walking", bubble.transform.position + Vector3.right, -1, Quaternion.identity);
         Assert.True(Highest(2, () => Made("bubbleSheep").FirstOrDefault()) > floorY + 2);
+
+        // Given Throw in mid-air, it becomes one falling sheep.
+        Give("Throw", Made("bubbleSheep").Single());
+        Run(0.1f);
+        Assert.Single(Sheeps("falling"));
+        Assert.DoesNotContain(Log, line => line.Contains("Exception"));
     }
 
     [Fact]
