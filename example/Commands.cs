@@ -190,8 +190,15 @@ public static class Commands {
         if (camera != null) {
             Console.WriteLine("camera " + Position(camera.transform.position) + " size " + Format(camera.orthographicSize));
         }
-        foreach (var root in SceneManager.GetActiveScene().GetRootGameObjects()) {
+        var roots = SceneManager.GetActiveScene().GetRootGameObjects();
+        foreach (var root in roots) {
             ShowObject(root.transform, "");
+        }
+        // Then the objects kept across scenes (DontDestroyOnLoad): the AudioController, the music and ambience playing.
+        foreach (var kept in UnityEngine.Object.FindObjectsOfType<Transform>()) {
+            if (kept.parent == null && Array.IndexOf(roots, kept.gameObject) < 0) {
+                ShowObject(kept, "");
+            }
         }
     }
 
@@ -205,6 +212,11 @@ public static class Commands {
         var bat = transform.GetComponent<BatAI>();
         var text = transform.GetComponent<TextMeshProUGUI>();
         var image = transform.GetComponent<Image>();
+        var gm = transform.GetComponent<GameManager>();
+        float volume;
+        if (gm != null && gm.AudioMixer.GetFloat("MusicVolume", out volume)) {
+            line.Append(" music " + Format(volume) + " dB");
+        }
         if (sheep != null) {
             line.Append(" sheep:" + sheep.GetState());
         }

@@ -44,10 +44,13 @@ public static class Scenes {
         }
     }
 
+    // The AudioMixer asset: one mixer that every scene's GameManager points at, as in Unity.
+    static readonly AudioMixer Mixer = new AudioMixer();
+
     // What every scene has: the GameManager with its prefabs, the Canvas, the main camera and the event system.
     public static void Common(string sceneName) {
         var gm = Make.Add<GameManager>(Make.Object("GameManager"));
-        gm.AudioMixer = new AudioMixer();
+        gm.AudioMixer = Mixer;
         Prefabs.Fill(gm, Make.PrefabHolder("Prefabs"));
         Make.Add<Canvas>(Make.Object("Canvas"));
         var camera = Make.Add<Camera>(Make.Object("Main Camera", tag: "MainCamera"));

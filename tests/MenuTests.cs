@@ -119,8 +119,11 @@ public class MenuTests : TestGame {
         float volume;
         Assert.True(GameManager.FindGameManagerObject().AudioMixer.GetFloat("MusicVolume", out volume));
         Assert.Equal(-20f, volume);
+        // At the next start the saved volume is applied to the mixer, which the following scenes share.
+        GameManager.FindGameManagerObject().AudioMixer.SetFloat("MusicVolume", 0);
         Start("MainMenu");
         Run(0.1f);
+        Start("Level2");
         Assert.True(GameManager.FindGameManagerObject().AudioMixer.GetFloat("MusicVolume", out volume));
         Assert.Equal(-20f, volume);
         Start("SettingsMenu");
