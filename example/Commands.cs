@@ -134,6 +134,10 @@ public static class Commands {
             Console.WriteLine("no object " + objectName);
             return;
         }
+        if (!target.activeInHierarchy) {
+            Console.WriteLine(objectName + " is not shown");
+            return;
+        }
         foreach (var component in target.GetComponents<Component>()) {
             foreach (var method in component.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance)) {
                 var parameters = method.GetParameters();
@@ -171,6 +175,10 @@ public static class Commands {
         var target = FindObject(objectName);
         var toggle = target == null ? null : target.GetComponent<Toggle>();
         var slider = target == null ? null : target.GetComponent<Slider>();
+        if ((toggle != null && !toggle.interactable) || (slider != null && !slider.interactable)) {
+            Console.WriteLine(objectName + " is disabled");
+            return;
+        }
         if (toggle != null) {
             toggle.isOn = bool.Parse(value);
         }
@@ -188,7 +196,8 @@ public static class Commands {
         var camera = Camera.main;
         Console.WriteLine("scene " + SceneManager.GetActiveScene().name);
         if (camera != null) {
-            Console.WriteLine("camera " + Position(camera.transform.position) + " size " + Format(camera.orthographicSize));
+            Console.WriteLine("camera " + Position(camera.transform.position)
+                + (camera.orthographic ? " size " + Format(camera.orthographicSize) : " fov " + Format(camera.fieldOfView)));
         }
         var roots = SceneManager.GetActiveScene().GetRootGameObjects();
         foreach (var root in roots) {

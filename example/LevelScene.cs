@@ -60,6 +60,7 @@ public static class LevelScene {
 
         controller.ElixirMenu = Make.Object("ElixirMenu", gui.transform);
         Make.Add<DOTweenAnimation>(controller.ElixirMenu, a => { a.autoPlay = false; a.duration = 0.5f; });
+        Make.Add<ToggleGroup>(controller.ElixirMenu);
         var menu = controller.ElixirMenu.transform;
         controller.toggleStoneElixir = Elixir(menu, "Stone");
         controller.toggleBubbleElixir = Elixir(menu, "Bubble");
@@ -101,10 +102,11 @@ public static class LevelScene {
         return go;
     }
 
-    // An elixir's toggle: its name as GameManager.GiveElixirToSheepNoCheck knows it, its count text, and its picture
-    // that moves up while it is the chosen one.
+    // An elixir's toggle in the menu's group (one elixir chosen at a time): its name as
+    // GameManager.GiveElixirToSheepNoCheck knows it, its count text, and its picture that moves up while it is chosen.
     static Toggle Elixir(Transform menu, string elixirName) {
         var toggle = Make.Toggle(elixirName + "Elixir", menu);
+        toggle.group = menu.GetComponent<ToggleGroup>();
         Make.Text("Count", toggle.transform, "x0");
         Make.Add<ElixirToggleController>(toggle.gameObject, e => e.elixirName = elixirName);
         Make.Add<ToggleMoveObject>(toggle.gameObject, m => {

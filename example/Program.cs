@@ -5,6 +5,7 @@ using UnityEngine;
 public static class Program {
     public static void Main(string[] args) {
         EngineHost.SceneBuilder = Scenes.Build;
+        EngineHost.SceneExists = Scenes.Exists;
         EngineHost.SceneLoaded += name => Console.WriteLine("== scene " + name);
         EngineHost.LoadScene(args.Length > 0 ? args[0] : "MainMenu");
         Commands.Frame(); // the first frame is on screen before the player acts

@@ -44,6 +44,12 @@ public static class Scenes {
         }
     }
 
+    // The scenes in the build: those named above and every "LevelN".
+    public static bool Exists(string sceneName) {
+        return Regex.IsMatch(sceneName, @"^(MainMenu|PresentationMenu|LanguageMenu|SettingsMenu|LevelSelectionMenu"
+            + @"|JumpingAbilityMenu|ThrowingAbilityMenu|PouTreeAbilityMenu|Level1-Anim1|Anim1|Anim2|Level\d+)$");
+    }
+
     // The AudioMixer asset: one mixer that every scene's GameManager points at, as in Unity.
     static readonly AudioMixer Mixer = new AudioMixer();
 

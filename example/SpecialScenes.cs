@@ -58,10 +58,12 @@ public static class SpecialScenes {
             c.SetAtStart = true;
         });
 
+        // Most bats flock where the camera rests (x -32..-15), enough for the "more bats" sign's 14 taps; the
+        // others are further right.
         for (var i = 0; i < NbBats; i++) {
             var bat = Object.Instantiate(gm.flyingBatPrefab);
             bat.name = "Bat" + (i + 1);
-            bat.transform.position = new Vector3(SkyX - 28 + i * 2.4f, 1.5f + i * 7 % 5 * 1.2f, 0);
+            bat.transform.position = new Vector3(i < 18 ? SkyX - 24 + i : SkyX - 4 + (i - 18) * 2.4f, 1.5f + i * 7 % 5 * 1.2f, 0);
             bat.GetComponent<FlippableCharacter>().SetDirection(i % 2 == 0 ? 1 : -1);
         }
         Make.Add<SheepSceneRegistrationController>(Make.Object("SheepSceneRegistration"), r => r.SheepColor = Color.white);
@@ -139,6 +141,7 @@ public static class SpecialScenes {
     // zooms in; the animation ends by loading Anim2.
     static void Anim1() {
         Meadow(-5, true);
+        GameObject.Find("Main Camera").GetComponent<Camera>().orthographic = false; // the perspective that zooms
         Make.Add<SheepCoordination>(Make.Object("SheepCoordination"));
         var prefabs = Make.PrefabHolder("AnimPrefabs");
         var count = new GameObject("SheepCount", typeof(RectTransform));

@@ -99,6 +99,7 @@ public class ElixirTests : TestGame {
 
         // Twice on the same sheep within TimeBetweenTwoElixir: one jump counted; once more later: counted again.
         var jumper = Give("Jump", Leading());
+        Assert.False(Gui.toggleStoneElixir.isOn);
         Tap(jumper);
         Assert.Equal(" x9", Count("Jump"));
         Run(1);
@@ -109,6 +110,8 @@ public class ElixirTests : TestGame {
         Give("BigCandy", Leading(), "bigcandySheep");
         Assert.Equal("  --", Count("BigCandy"));
         Assert.False(Gui.toggleBigCandyElixir.isOn || Gui.toggleBigCandyElixir.interactable);
+        Do("set BigCandyElixir true");
+        Assert.False(Gui.toggleBigCandyElixir.isOn);
         Run(1);
         Tap(Leading());
         Assert.True(Shaking);

@@ -120,6 +120,21 @@ public class EnemyTests : TestGame {
         Assert.True(RunUntil(() => Scene == "Level1-Anim1", 12));
         Assert.Equal(1, PlaySettings.GetInt("Tmp.LevelState.NbSavedSheep"));
         Assert.Equal(SpecialScenes.NbBats, PlaySettings.GetInt("Tmp.LevelState.NbSheepAtStart"));
+
+        // Fourteen bats tapped on screen, the camera still on the left, bring up the "more bats" sign.
+        Start("Level1");
+        Do("mouse 640 360");
+        Run(3.5f);
+        centre = Camera.main.transform.position;
+        for (var i = 0; i < 14; i++) {
+            var flying = All<BatAI>().Where(b => b.State == "flying").OrderBy(b => (b.transform.position - centre).sqrMagnitude).First();
+            Assert.InRange(flying.transform.position.x, centre.x - 8.8f, centre.x + 8.8f);
+            Tap(flying.transform.position);
+            Run(0.5f);
+        }
+        Run(0.1f);
+        Assert.Equal(14, State.NbSavedSheep);
+        Assert.True(Find("ShowMoreBatSign").activeSelf);
     }
 
     // Job 18.
@@ -148,6 +163,7 @@ public class EnemyTests : TestGame {
         Start("Anim1");
         Assert.Equal(1, All<UnityStandardAssets.ImageEffects.ImageEffectBase>().OfType<GrayscaleCustom>().Single().turnIntoGrayscale);
         Run(3);
+        Assert.False(Camera.main.orthographic);
         Assert.Equal(40, Camera.main.fieldOfView, 1);
         var fence = Find("CountingFence").GetComponent<FenceController>();
         Assert.True(RunUntil(() => fence.actualSheepCount > 3, 13));

@@ -40,6 +40,7 @@ public class MenuTests : TestGame {
         var buttons = new[] {
             ("ResumeGame", "Level5"), ("LevelSelection", "LevelSelectionMenu"), ("LoadSettingsMenu", "SettingsMenu"),
             ("LoadPresentationMenu", "PresentationMenu"), ("SwitchScreen SettingsMenu", "SettingsMenu"),
+            ("SwitchScreen NoSuchMenu", "MainMenu"),
         };
         foreach (var (button, scene) in buttons) {
             Start("MainMenu");

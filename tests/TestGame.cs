@@ -19,6 +19,7 @@ public class TestGame : IDisposable {
         UnityEngine.Random.InitState(1);
         SL.SetLanguage("fr");
         EngineHost.SceneBuilder = Scenes.Build;
+        EngineHost.SceneExists = Scenes.Exists;
         Application.logMessageReceived += OnLog;
     }
 

@@ -6,6 +6,8 @@ using System.IO;
 namespace UnityEngine {
     public static class EngineHost {
         public static Action<string> SceneBuilder;
+        // The scenes in the build (null: any name); the game's load of another one logs an error and changes nothing.
+        public static Func<string, bool> SceneExists;
         public static event Action<string> SceneLoaded;
         public static string PersistentDataPath { get; set; } = Path.Combine(Path.GetTempPath(), "HungrySheeps");
         public static bool QuitRequested { get; set; }

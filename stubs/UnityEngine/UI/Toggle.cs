@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.UI.Toggle (Unity UI): isOn; a change made through isOn invokes onValueChanged.
+// Stand-in for UnityEngine.UI.Toggle (Unity UI): isOn, group; a change made through isOn invokes onValueChanged.
 using System;
 using UnityEngine.Events;
 
@@ -8,6 +8,7 @@ namespace UnityEngine.UI {
         public class ToggleEvent : UnityEvent<bool> { }
 
         public ToggleEvent onValueChanged = new ToggleEvent();
+        public ToggleGroup group;
         private bool m_IsOn;
 
         public bool isOn {
@@ -20,6 +21,13 @@ namespace UnityEngine.UI {
                 return;
             }
             m_IsOn = value;
+            if (value && group != null) {
+                foreach (Toggle other in FindObjectsOfType<Toggle>()) {
+                    if (other != this && other.group == group) {
+                        other.isOn = false;
+                    }
+                }
+            }
             onValueChanged.Invoke(value);
         }
     }
