@@ -11,9 +11,10 @@ public static class Scenes {
     // other (and a bubble); a wolf's sight (layer Ignore Raycast) meets the sheep only.
     static Scenes() {
         var sheeps = LayerMask.NameToLayer("Sheeps");
+        var sight = LayerMask.NameToLayer("Ignore Raycast");
         Physics2D.IgnoreLayerCollision(sheeps, sheeps);
         for (var layer = 0; layer < 32; layer++) {
-            Physics2D.IgnoreLayerCollision(LayerMask.NameToLayer("Ignore Raycast"), layer, layer != sheeps);
+            Physics2D.IgnoreLayerCollision(sight, layer, layer != sheeps);
         }
     }
 
