@@ -92,6 +92,18 @@ public class EnemyTests : TestGame {
         LedgeWolf.GetComponent<Rigidbody2D>().velocity = new Vector2(0, -20);
         Run(0.2f);
         Assert.NotNull(Find("DyingWolf(Clone)"));
+
+        // Two sheep coming into a waiting, then a walking, wolf's sight in the same step make one running wolf.
+        foreach (var state in new[] { "waiting", "walking" }) {
+            StartLevel();
+            LedgeWolf.GetComponent<FlippableCharacter>().SetDirection(-1);
+            GM.ChangeEnemyState(state, LedgeWolf.gameObject);
+            Run(0.02f);
+            NewSheep("waiting", LevelExtras.WolfX - 2, 0.5f);
+            NewSheep("waiting", LevelExtras.WolfX - 2.5f, 0.5f);
+            Run(0.02f);
+            Assert.Equal("running", LedgeWolf.State);
+        }
     }
 
     // Job 17.

@@ -78,7 +78,9 @@ public class WolfAI : MonoBehaviour {
 	/// The Gameobject (sheep) is the max distance where enemy can perceive
 	/// </summary>
 	public void SheepInFieldOfView(GameObject sheep) {
-		if (State != "running" && State != "falling") {
+		if (enabled && State != "running" && State != "falling") {
+			//the wolf is replaced: it sees no more sheep
+			enabled = false;
 			_GM.ChangeEnemyState ("running", gameObject);
 		}
 	}

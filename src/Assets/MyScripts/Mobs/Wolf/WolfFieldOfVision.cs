@@ -6,7 +6,9 @@ public class WolfFieldOfVision : MonoBehaviour {
 	public GameObject waitingWolfPrefab;
 
 	void OnTriggerEnter2D (Collider2D other) {
-		if(other.gameObject.tag == "Sheep"){
+		if(enabled && other.gameObject.tag == "Sheep"){
+			//the wolf is replaced: it sees no more sheep
+			enabled = false;
 			var gameObjectParent = transform.parent.gameObject;
             var gameObjectOther = other.gameObject;
 
