@@ -63,6 +63,13 @@ public class CameraTests : TestGame {
         Do("pinch 0.3", "down 0 0", "move 9 0", "up 9 0");
         Assert.Equal(CameraRig.MiddleZoom, Cam.orthographicSize);
         Assert.Equal(-8 + CameraRig.MiddleZoom * Cam.aspect, At.x, 3);
+
+        // In a level narrower than the screen's shape, the largest zoom fits the level's width.
+        Start("Level2");
+        Find("Level").GetComponent<Level>().width = 28;
+        Do("mouse 640 360", "pinch 0.3", "pinch 0.3");
+        Assert.Equal(14, Cam.orthographicSize * Cam.aspect, 3);
+        Assert.Equal(0, At.x, 3);
     }
 
     [Fact]

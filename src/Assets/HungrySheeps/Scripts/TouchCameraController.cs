@@ -58,7 +58,7 @@ public class TouchCameraController : MonoBehaviour
         }
         if (computeMaxZoomFromMapSize)
         {
-            if (mapWidth > mapHeight)
+            if (mapWidth / _camera.aspect > mapHeight)
             {
                 maxZoom = 0.5f * mapHeight;
             } else
