@@ -149,6 +149,11 @@ public class LevelTests : TestGame {
         Assert.NotNull(Find("MaytangFlower(Clone)"));
         Assert.NotEmpty(UnityEngine.Object.FindObjectsOfType<Rigidbody2D>().Where(b => b.name.StartsWith("Flower")));
         Assert.Equal(1, State.NbSheepKilled);
+
+        // More flowers than flower prefabs: each prefab may be thrown.
+        GM.ThrowFlowers(Vector3.zero, Vector2.up, 12);
+        var thrown = UnityEngine.Object.FindObjectsOfType<Rigidbody2D>().Select(b => b.name).Where(n => n.StartsWith("Flower"));
+        Assert.Equal(3, thrown.Distinct().Count());
     }
 
     // Jobs 10 and 11: sheep left alone reach the door.

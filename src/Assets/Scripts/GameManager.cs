@@ -657,7 +657,7 @@ public class GameManager : MonoBehaviour {
 			float randomAngleMin = 20.0f, float randomAngleMax = 40.0f) {
 		direction.Normalize();
 		for (var i = 0; i < nb; i++) {
-			var numFlower = Random.Range(0, nb-1);
+			var numFlower = Random.Range(0, FlowersPrefab.Length);
 			var flower = (GameObject) Instantiate(FlowersPrefab[numFlower], position,
 					Quaternion.Euler(0, 0, Random.Range(0, 360)));
 
