@@ -218,10 +218,16 @@ public class EnemyTests : TestGame {
             Run(0.3f);
             Assert.True(Find("NextIndicator").activeSelf);
 
-            // "||1" pauses a second (the next text is typed meanwhile), then goes on by itself.
+            // "||1" pauses a second (the last text stays), then types the next one by itself.
             Do("click BubbleSpeech NextMessage");
             Run(0.8f);
+            Assert.Equal("Hum? Who goes there?", Text("Text"));
+            Run(0.4f);
+            Assert.StartsWith("Ti", Text("Text"));
+            Do("click BubbleSpeech NextMessage");
+            Run(0.2f);
             Assert.Equal("Time's up", Text("Text"));
+            Do("click BubbleSpeech NextMessage");
             Run(0.4f);
             Assert.StartsWith("You", Text("Text"));
             Assert.NotNull(Find("DancingBadGuy(Clone)"));

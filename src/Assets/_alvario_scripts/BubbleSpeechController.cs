@@ -98,6 +98,7 @@ public class BubbleSpeechController : MonoBehaviour
                 }
 
                 this._msgIdx++;
+                return;
             }
 
             if (Character)
