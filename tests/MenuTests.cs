@@ -178,6 +178,7 @@ public class MenuTests : TestGame {
         Do("click InGameGUI Restart");
         Assert.Equal("Level1", Scene);
         Assert.Equal("Level1", PlaySettings.GetString("LastLevel"));
+        Assert.Equal(5, LevelManager.ExtractLevelNumber("Level5-Anim1"));
     }
 
     [Fact]

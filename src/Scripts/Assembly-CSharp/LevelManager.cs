@@ -173,7 +173,7 @@ public static class LevelManager
     public static int ExtractLevelNumber(string sceneName)
     {
         // Extract number: "Level1" to 1
-        var numbers = Regex.Match(sceneName, @"\d+$").Value;
+        var numbers = Regex.Match(GetLevelNameWithoutSubLevelName(sceneName), @"\d+$").Value;
 
         int levelNumber = int.Parse(numbers);
         return levelNumber;
