@@ -122,7 +122,7 @@ public static class LevelScene {
         gauge.Arrow = Make.Image("Arrow", gauge.transform).gameObject;
         gauge.IntermediaireSection = Make.Image("IntermediaireSection", gauge.transform).gameObject;
         gauge.IntermediaireEndSection = Make.Image("IntermediaireEndSection", gauge.transform).gameObject;
-        Make.Add<DOTweenAnimation>(gauge.IntermediaireSection, a => { a.autoPlay = false; a.duration = 0.3f; });
+        Make.Add<DOTweenAnimation>(gauge.IntermediaireEndSection, a => { a.autoPlay = false; a.duration = 0.3f; });
         gauge.MaxValueText = Make.Text("MaxValue", gauge.transform, "0");
         gauge.MaxValueText.transform.localPosition = new Vector3(1, 0, 0);
         gauge.IntermediaireValueText = Make.Text("IntermediaireValue", gauge.transform, "0");

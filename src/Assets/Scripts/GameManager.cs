@@ -728,7 +728,7 @@ public class GameManager : MonoBehaviour {
 		if (_sheeps.Count == 0) {
 			return;
 		}
-		var sheepNum = Random.Range(0, _sheeps.Count-1);
+		var sheepNum = Random.Range(0, _sheeps.Count);
 		this.ChangeSheepState("explosion", _sheeps.Values[sheepNum]);
 		AudioController.Play("SheepExplosion");
 	}

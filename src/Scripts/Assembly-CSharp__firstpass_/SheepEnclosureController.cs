@@ -76,7 +76,7 @@ public class SheepEnclosureController : MonoBehaviour
                 sheepLocation = this.transform.position;
 
                 sheepLocation += this.transform.right *
-                    Random.Range(sheepHalfSize.x, enclosureWidth - sheepHalfSize.x * 2);
+                    Random.Range(sheepHalfSize.x, enclosureWidth - sheepHalfSize.x);
 
                 sheepLocation += this.transform.up * sheepHalfSize.y;
                 NoDelayCreateSheep(sheepLocation, GM, i, numberOfSheep);

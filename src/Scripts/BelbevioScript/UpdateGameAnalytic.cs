@@ -6,7 +6,7 @@ public class AppAnalytics
     {
         GameAnalytics.SettingsGA.SubmitFpsAverage = false;
         GameAnalytics.SettingsGA.SubmitFpsCritical = false;
-        GameAnalytics.SettingsGA.SubmitErrors = true;
+        GameAnalytics.SettingsGA.SubmitErrors = false;
     }
 
     public static void NewDesignEvent(string eventName)

@@ -14,6 +14,8 @@ namespace UnityEngine.Events {
     public class UnityEvent<T0> : UnityEventBase {
         public void AddListener(UnityAction<T0> call) { runtimeCalls = Delegate.Combine(runtimeCalls, call); }
 
+        public void RemoveListener(UnityAction<T0> call) { runtimeCalls = Delegate.Remove(runtimeCalls, call); }
+
         public void Invoke(T0 arg0) {
             UnityAction<T0> calls = (UnityAction<T0>)runtimeCalls;
             if (calls != null) {

@@ -77,7 +77,7 @@ public class FlippableCharacter : MonoBehaviour {
 	/// Method for the sake of putting the character in right direction
 	/// </summary>
 	public void Start () {
-		if (direction != spriteDirection || direction == 1) {
+		if (direction != spriteDirection) {
 			Flip ();
 		}
 	}

@@ -11,5 +11,7 @@ public class VolumeMusicSliderController : MonoBehaviour {
         slider.onValueChanged.AddListener(onValueChanged);
     }
 
+    private void OnDisable() { GetComponent<Slider>().onValueChanged.RemoveListener(onValueChanged); }
+
     private void onValueChanged(float value) { PlaySettings.SetMusicVolume(value); }
 }

@@ -17,10 +17,10 @@ public class CageController : MonoBehaviour {
             var evt = new BaseEventData(EventSystem.current) {selectedObject = this.gameObject};
 
             onCageHit.Invoke(evt);
+        }
 
-            if (NbHitToBreak != 0) {
-                AudioController.Play("CageImpact");
-            }
+        if (NbHitToBreak != 0) {
+            AudioController.Play("CageImpact");
         }
 
         if (NbHitToBreak <= 0) {

@@ -65,6 +65,6 @@ public class GaugeController : MonoBehaviour
 
     public void DoIntermediaireEndValueAnimation()
     {
-        IntermediaireSection.GetComponent<DG.Tweening.DOTweenAnimation>().DORestart(true);        
+        IntermediaireEndSection.GetComponent<DG.Tweening.DOTweenAnimation>().DORestart(true);        
     }
 }

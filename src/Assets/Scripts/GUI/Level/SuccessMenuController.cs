@@ -36,7 +36,7 @@ public class SuccessMenuController : MonoBehaviour
     void Start() 
     {
         string saved;
-        if (LevelState.NbSavedSheep <= 1)
+        if (LevelState.NbSheepToSave <= 1)
         {
             saved = SL.Translate("menu.success.saved");
         }
