@@ -256,7 +256,7 @@ public class GameManager : MonoBehaviour {
 			default:
 				throw new System.Exception($"Undefined sheep state: {state}");
 		}
-		var instantiatedSheep = (GameObject) Instantiate(sheepPrefabToInstantiate, position, rotation);
+		var instantiatedSheep = Instantiate(sheepPrefabToInstantiate, position, rotation);
 
 		var flippableCharacterComponent = instantiatedSheep.GetComponent<FlippableCharacter>();
 		if (flippableCharacterComponent) {
@@ -301,7 +301,7 @@ public class GameManager : MonoBehaviour {
 			default:
 				throw new System.Exception($"Undefined badguy state: {state}");
 		}
-		var instantiatedSheep = (GameObject) Instantiate(sheepPrefabToInstantiate, position, rotation);
+		var instantiatedSheep = Instantiate(sheepPrefabToInstantiate, position, rotation);
 
 		var flippableCharacterComponent = instantiatedSheep.GetComponent<FlippableCharacter>();
 		if (flippableCharacterComponent) {
@@ -350,7 +350,7 @@ public class GameManager : MonoBehaviour {
 			default:
 				throw new System.Exception($"Undefined enemy state: {state}");
 		}
-		var instantiatedEnemy = (GameObject) Instantiate(enemyPrefabToInstantiate, position, rotation);
+		var instantiatedEnemy = Instantiate(enemyPrefabToInstantiate, position, rotation);
 		var flippableCharacterComponent = instantiatedEnemy.GetComponent<FlippableCharacter>();
 		flippableCharacterComponent.SetDirection(direction);
 
@@ -387,7 +387,7 @@ public class GameManager : MonoBehaviour {
 			default:
 				throw new System.Exception($"Undefined bat enemy state: {state}");
 		}
-		var instantiatedEnemy = (GameObject) Instantiate(enemyPrefabToInstantiate, position, rotation);
+		var instantiatedEnemy = Instantiate(enemyPrefabToInstantiate, position, rotation);
 		var flippableCharacterComponent = instantiatedEnemy.GetComponent<FlippableCharacter>();
 		flippableCharacterComponent.SetDirection(direction);
 
@@ -639,7 +639,7 @@ public class GameManager : MonoBehaviour {
 			default:
 				throw new System.Exception($"Undefined effect: {name}");
 		}
-		var instantiatedEffect = (GameObject) Instantiate(prefabToInstantiate, position, rotation);
+		var instantiatedEffect = Instantiate(prefabToInstantiate, position, rotation);
 		if (name == "lavaSplash")
 		{
 			this.GetSpriteRenderer(instantiatedEffect).color = LavaSplashColor;
@@ -658,7 +658,7 @@ public class GameManager : MonoBehaviour {
 		direction.Normalize();
 		for (var i = 0; i < nb; i++) {
 			var numFlower = Random.Range(0, FlowersPrefab.Length);
-			var flower = (GameObject) Instantiate(FlowersPrefab[numFlower], position,
+			var flower = Instantiate(FlowersPrefab[numFlower], position,
 					Quaternion.Euler(0, 0, Random.Range(0, 360)));
 
 			var flowerRigidBody = flower.GetComponent<Rigidbody2D>();
@@ -751,7 +751,7 @@ public class GameManager : MonoBehaviour {
 				throw new System.Exception($"Undefined powerup: {powerUp}");
 		}
 
-		var instantiatedPowerUp = (GameObject) Instantiate(powerUpPrefabToInstantiate, position, rotation);
+		var instantiatedPowerUp = Instantiate(powerUpPrefabToInstantiate, position, rotation);
 		var newSheepSpriteRenderer = this.GetSpriteRenderer(instantiatedPowerUp);
 
 		instantiatedPowerUp.transform.SetParent(sheep.transform);

@@ -50,14 +50,14 @@ public class SheepAI : MonoBehaviour {
         this._walkingCharacter = gameObject.GetComponent<WalkingCharacter>();
         if(this._walkingCharacter)
         {
-            this._walkingCharacter.DeadlyImpact += new WalkingCharacterEvent(DeadlyImpactDetected);
+            this._walkingCharacter.DeadlyImpact += DeadlyImpactDetected;
             if (!IsFalling())
             {
-                this._walkingCharacter.NoMoreFloor += new WalkingCharacterEvent(NoMoreFloorDetected);
+                this._walkingCharacter.NoMoreFloor += NoMoreFloorDetected;
             }
         }
 
-        this._flippableCharacter.DirectionChanging += new DirectionChangingEvent(DirectionChanging);
+        this._flippableCharacter.DirectionChanging += DirectionChanging;
     }
 
     void DeadlyImpactDetected(WalkingCharacter sender)
@@ -198,7 +198,7 @@ public class SheepAI : MonoBehaviour {
     {
         if (_currentState != "running" && !IsFalling())
         {
-            this._flippableCharacter.GetComponent<FlippableCharacter>().ChangeDirection();
+            this._flippableCharacter.ChangeDirection();
             GameObject newSheep  = this._GM.ChangeSheepState("running", this.gameObject, false);
         }
     }

@@ -227,7 +227,7 @@ public class WalkingCharacter : MonoBehaviour
         // Vamos suavizar na curva. Risco de cair pra fora, mas eu acho q isso não vai acontecer pq cair tem velocidade alta.
         float adjustedMoveSpeed = this.moveSpeed / this._reduceSpeedFactorThisFrame;
 
-        Vector3 moveVectorX = transform.right * ((int)this._FlippableCharacter.direction * adjustedMoveSpeed * UnityEngine.Time.deltaTime);
+        Vector3 moveVectorX = transform.right * (this._FlippableCharacter.direction * adjustedMoveSpeed * UnityEngine.Time.deltaTime);
 
         transform.Translate(moveVectorX);
     }

@@ -25,7 +25,7 @@ public class EnemyFieldOfViewController : MonoBehaviour {
 		//ignore sheep detection if the sheep is behind the wolf
 		if (_flippableEnemy.IsSameDirection (vectEnemyToSheep)) {
 			//rayon entre bouc et mouton
-			var hit = Physics2D.Raycast((Vector2) transform.position, vectEnemyToSheep, vectEnemyToSheep.magnitude, _terrainMaskLayer);
+			var hit = Physics2D.Raycast(transform.position, vectEnemyToSheep, vectEnemyToSheep.magnitude, _terrainMaskLayer);
 			//Check if a wall is between the two character
 			if (hit.collider == null) {
 				//send message to the wolf

@@ -17,7 +17,7 @@ public class AirFlowSheepController : MonoBehaviour {
 	/// Instantiate the propulsor on spawn
 	/// </summary>
 	void OnEnable() {
-		_propulsor = (GameObject) Instantiate (PropulsorPrefab, transform.position, Quaternion.identity);
+		_propulsor = Instantiate (PropulsorPrefab, transform.position, Quaternion.identity);
 
 		//Will follow the parent transform donc rotation du vent est correcte
 		var followPositionController = _propulsor.GetComponent<FollowTransform> ();

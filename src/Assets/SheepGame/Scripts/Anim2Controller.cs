@@ -34,7 +34,7 @@ public class Anim2Controller : MonoBehaviour {
     void Update() {
         if (_alphaValue > 0) {
             _elapsedTime += Time.deltaTime;
-            _alphaValue = Mathf.Lerp(1, 0, (float) _elapsedTime / this.GrayScaleToColorTime);
+            _alphaValue = Mathf.Lerp(1, 0, _elapsedTime / this.GrayScaleToColorTime);
 
             if (_alphaValue < 0.0000001) {
                 _alphaValue = 0;

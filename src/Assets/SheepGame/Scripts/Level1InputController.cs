@@ -169,7 +169,7 @@ public class Level1InputController : MonoBehaviour {
 
                 this._GM.ChangeBatState("hitting", batObject);
 
-                var explosionEffect = (GameObject) Instantiate(poofEffectPrefab,
+                var explosionEffect = Instantiate(poofEffectPrefab,
                     batObject.transform.position,
                     Quaternion.identity);
                 explosionEffect.SetActive(true);

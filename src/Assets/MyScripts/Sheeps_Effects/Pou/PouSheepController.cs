@@ -38,7 +38,7 @@ public class PouSheepController : MonoBehaviour {
 		relativePos = transform.rotation * relativePos;
 		
 		//Creation du Pou
-		var newPou = (GameObject) Instantiate (PouPrefab, transform.position + relativePos, Quaternion.identity);
+		var newPou = Instantiate (PouPrefab, transform.position + relativePos, Quaternion.identity);
 		var pouRigidBody = newPou.GetComponent<Rigidbody2D> ();
 		
 		var force = new Vector2 (ReleasePouForce.x * direction, ReleasePouForce.y);
