@@ -281,42 +281,42 @@ public class GameManager : MonoBehaviour {
 	}
 
 	private GameObject InstantiateBadGuy(string state, Vector3 position,
-		int direction, Quaternion rotation, GameObject copyFromSheep) {
-		GameObject sheepPrefabToInstantiate;
+		int direction, Quaternion rotation, GameObject copyFromBadGuy) {
+		GameObject badGuyPrefabToInstantiate;
 		var startWithRandomFrame = false;
 
 		switch (state) {
 			case "WalkingArmsInFront":
-				sheepPrefabToInstantiate = WalkingArmsInFrontBadGuyPrefab;
+				badGuyPrefabToInstantiate = WalkingArmsInFrontBadGuyPrefab;
 				break;
 			case "Dancing":
-				sheepPrefabToInstantiate = DancingBadGuyPrefab;
+				badGuyPrefabToInstantiate = DancingBadGuyPrefab;
 				break;
 			case "Talking":
-				sheepPrefabToInstantiate = TalkingBadGuyPrefab;
+				badGuyPrefabToInstantiate = TalkingBadGuyPrefab;
 				break;
 			case "Acknowledging":
-				sheepPrefabToInstantiate = AcknowledgingBadGuyPrefab;
+				badGuyPrefabToInstantiate = AcknowledgingBadGuyPrefab;
 				break;
 			default:
 				throw new System.Exception($"Undefined badguy state: {state}");
 		}
-		var instantiatedSheep = Instantiate(sheepPrefabToInstantiate, position, rotation);
+		var instantiatedBadGuy = Instantiate(badGuyPrefabToInstantiate, position, rotation);
 
-		var flippableCharacterComponent = instantiatedSheep.GetComponent<FlippableCharacter>();
+		var flippableCharacterComponent = instantiatedBadGuy.GetComponent<FlippableCharacter>();
 		if (flippableCharacterComponent) {
 			flippableCharacterComponent.SetDirection(direction);
 		}
-		var walkingCharacterComponent = instantiatedSheep.GetComponent<WalkingCharacter>();
-		if (walkingCharacterComponent && copyFromSheep) {
-			walkingCharacterComponent.Init(copyFromSheep.GetComponent<WalkingCharacter>());
+		var walkingCharacterComponent = instantiatedBadGuy.GetComponent<WalkingCharacter>();
+		if (walkingCharacterComponent && copyFromBadGuy) {
+			walkingCharacterComponent.Init(copyFromBadGuy.GetComponent<WalkingCharacter>());
 		}
 
 		if (startWithRandomFrame) {
-			StartAnimationAtRandomFrame(instantiatedSheep);
+			StartAnimationAtRandomFrame(instantiatedBadGuy);
 		}
 
-		return instantiatedSheep;
+		return instantiatedBadGuy;
 	}
 
 	private GameObject InstantiateEnemy(string state, Vector3 position, int direction,
@@ -470,23 +470,23 @@ public class GameManager : MonoBehaviour {
 		return newSheep;
 	}
 
-	public GameObject ChangeBadGuyState(string nextState, GameObject actualSheep) {
-		return ChangeBadGuyState(nextState, actualSheep, actualSheep.transform.position, actualSheep.transform.rotation);
+	public GameObject ChangeBadGuyState(string nextState, GameObject actualBadGuy) {
+		return ChangeBadGuyState(nextState, actualBadGuy, actualBadGuy.transform.position, actualBadGuy.transform.rotation);
 	}
 
-	public GameObject ChangeBadGuyState(string nextState, GameObject actualSheep, Vector3 position,
+	public GameObject ChangeBadGuyState(string nextState, GameObject actualBadGuy, Vector3 position,
 		Quaternion rotation) {
-		var direction = actualSheep.GetComponent<FlippableCharacter>().direction;
-		var newSheep = this.InstantiateBadGuy(nextState, position, direction, rotation, actualSheep);
-		CopySpriteRendererProperties(actualSheep, newSheep);
-		var newSheepRigidbody = newSheep.GetComponent<Rigidbody2D>();
-		var actualSheepRigidbody = actualSheep.GetComponent<Rigidbody2D>();
-		if (newSheepRigidbody && actualSheepRigidbody) {
-			newSheepRigidbody.velocity = actualSheepRigidbody.velocity;
-			newSheepRigidbody.angularVelocity = actualSheepRigidbody.angularVelocity;
+		var direction = actualBadGuy.GetComponent<FlippableCharacter>().direction;
+		var newBadGuy = this.InstantiateBadGuy(nextState, position, direction, rotation, actualBadGuy);
+		CopySpriteRendererProperties(actualBadGuy, newBadGuy);
+		var newBadGuyRigidbody = newBadGuy.GetComponent<Rigidbody2D>();
+		var actualBadGuyRigidbody = actualBadGuy.GetComponent<Rigidbody2D>();
+		if (newBadGuyRigidbody && actualBadGuyRigidbody) {
+			newBadGuyRigidbody.velocity = actualBadGuyRigidbody.velocity;
+			newBadGuyRigidbody.angularVelocity = actualBadGuyRigidbody.angularVelocity;
 		}
-		Destroy(actualSheep);
-		return newSheep;
+		Destroy(actualBadGuy);
+		return newBadGuy;
 	}
 
 	public GameObject ChangeEnemyState(string nextState, GameObject actualEnemy) {
@@ -555,14 +555,14 @@ public class GameManager : MonoBehaviour {
 	}
 
     private void CopyPowerUp(GameObject actualSheep, GameObject newSheep) {
-        var transforms = new List<GameObject>();
+        var powerUps = new List<GameObject>();
         foreach (Transform t in actualSheep.transform) {
             if (t.gameObject.tag == "PowerUp") {
-                transforms.Add(t.gameObject);
+                powerUps.Add(t.gameObject);
             }
         }
-        foreach (var t in transforms) {
-            t.transform.SetParent(newSheep.transform);
+        foreach (var powerUp in powerUps) {
+            powerUp.transform.SetParent(newSheep.transform);
         }
     }
 
@@ -702,12 +702,12 @@ public class GameManager : MonoBehaviour {
 			targetState = "walking";
 		}
 		var changed = 0;
-		var l = new List<GameObject>(_sheeps.Values);
-		l.Reverse();
-		foreach (var sheep in l)
+		var sheeps = new List<GameObject>(_sheeps.Values);
+		sheeps.Reverse();
+		foreach (var sheep in sheeps)
 		{
-			var sai = sheep.GetComponent<SheepAI>();
-			var state = sai.GetState();
+			var sheepAI = sheep.GetComponent<SheepAI>();
+			var state = sheepAI.GetState();
 			if (state == stateToFind || state == stateToFind2)
 			{
 				this.ChangeSheepState(targetState, sheep);

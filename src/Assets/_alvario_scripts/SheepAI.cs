@@ -222,8 +222,8 @@ public class SheepAI : MonoBehaviour {
     {
         int direction = sheep.GetComponent<FlippableCharacter>().direction;
 
-        Vector3 haMaxSpeedVec = new Vector3(40.5f * direction, 60.5f, 0f);
+        Vector3 jumpForce = new Vector3(40.5f * direction, 60.5f, 0f);
         Rigidbody2D rb = this.GetComponent<Rigidbody2D>();
-        rb.AddForce(haMaxSpeedVec);
+        rb.AddForce(jumpForce);
     }
 }

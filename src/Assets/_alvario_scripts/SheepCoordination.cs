@@ -56,7 +56,7 @@ public class SheepCoordination : MonoBehaviour {
             si.RemoveAt(0);
 
             Vector3 go0Pos = go0.transform.position;
-            bool goinOn = false;
+            bool tooClose = false;
 
             foreach (SheepInfo info1 in si)
             {
@@ -65,13 +65,13 @@ public class SheepCoordination : MonoBehaviour {
                 {
                     if (Mathf.Abs((info1.GameObject.transform.position - go0Pos).magnitude) < _distanceBetweenSheep)
                     {
-                        goinOn = true;
+                        tooClose = true;
                         break;
                     }
                 }
             }
 
-            if (goinOn && state0 == "walking")
+            if (tooClose && state0 == "walking")
             {
                 WalkingSheepController wsc = go0.GetComponent<WalkingSheepController>();
                 if (wsc.WalkForever)
@@ -80,7 +80,7 @@ public class SheepCoordination : MonoBehaviour {
                     wsc.SetTimeBeforeWait(UnityEngine.Random.Range(0, RandomSecBeforeStart));
                 }
             }
-            else if(!goinOn && state0 == "waiting")
+            else if(!tooClose && state0 == "waiting")
             {
                 WaitingSheepController wsc = go0.GetComponent<WaitingSheepController>();
                 if (wsc.WaitForever)

@@ -14,8 +14,8 @@ public class FieldOfViewAnimation : MonoBehaviour {
 	}
     public void StartAnim()
     {
-        Tweener tweenerEF = DOTween.To(() => Camera.main.fieldOfView, x => Camera.main.fieldOfView = x, toPerspective, duration);
-        tweenerEF.SetEase(Ease.InOutSine);
+        Tweener tweener = DOTween.To(() => Camera.main.fieldOfView, x => Camera.main.fieldOfView = x, toPerspective, duration);
+        tweener.SetEase(Ease.InOutSine);
 
     }
 	

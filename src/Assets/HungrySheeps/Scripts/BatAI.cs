@@ -33,8 +33,8 @@ public class BatAI : MonoBehaviour
 
     public void FlyOutOfScreen(Vector3 direction, float speedFactor)
     {
-        GameObject newWolfAIObject = _GM.ChangeBatState("flyingout", this.gameObject);
-        BatFlyingoutController flyingoutController = newWolfAIObject.GetComponent<BatFlyingoutController>();
+        GameObject newBat = _GM.ChangeBatState("flyingout", this.gameObject);
+        BatFlyingoutController flyingoutController = newBat.GetComponent<BatFlyingoutController>();
         flyingoutController.FlyDirection = direction;
         flyingoutController.Speed = flyingoutController.Speed * speedFactor;
     }

@@ -270,19 +270,19 @@ public class TouchCameraController : MonoBehaviour
     private void CalculateLevelBounds()
     {
         float orthographicSize = _camera.orthographicSize;
-        float aspectRatio = _camera.orthographicSize * _camera.aspect;
+        float halfWidth = _camera.orthographicSize * _camera.aspect;
         if (getMapSizeFromLevelTag)
         {
             Bounds levelBounds = levelSpriteBounds;
-            minX = levelBounds.min.x + aspectRatio;
-            maxX = levelBounds.max.x - aspectRatio;
+            minX = levelBounds.min.x + halfWidth;
+            maxX = levelBounds.max.x - halfWidth;
             minY = levelBounds.min.y + orthographicSize;
             maxY = levelBounds.max.y - orthographicSize;
         }
         else
         {
-            minX = aspectRatio - mapWidth / 2.0f;
-            maxX = mapWidth / 2.0f - aspectRatio;
+            minX = halfWidth - mapWidth / 2.0f;
+            maxX = mapWidth / 2.0f - halfWidth;
             minY = orthographicSize - mapHeight / 2.0f;
             maxY = mapHeight / 2.0f - orthographicSize;
         }
@@ -302,9 +302,9 @@ public class TouchCameraController : MonoBehaviour
     public void ClampCameraTo(Bounds b)
     {
         float orthographicSize = _camera.orthographicSize;
-        float aspectRatio = _camera.orthographicSize * _camera.aspect;
-        float minX = b.min.x + aspectRatio;
-        float maxX = b.max.x - aspectRatio;
+        float halfWidth = _camera.orthographicSize * _camera.aspect;
+        float minX = b.min.x + halfWidth;
+        float maxX = b.max.x - halfWidth;
         float minY = b.min.y + orthographicSize;
         float maxY = b.max.y - orthographicSize;
         Vector3 v3 = _camera.transform.position;

@@ -29,8 +29,8 @@ public class EnemyFieldOfViewController : MonoBehaviour {
 			//Check if a wall is between the two character
 			if (hit.collider == null) {
 				//send message to the wolf
-				var WolfAI = gameObjectParent.GetComponent<WolfAI> ();
-				WolfAI.SheepInFieldOfView (gameObjectOther);
+				var wolfAI = gameObjectParent.GetComponent<WolfAI> ();
+				wolfAI.SheepInFieldOfView (gameObjectOther);
 			}
 		}
     }

@@ -12,17 +12,17 @@ public class ElectricityController : MonoBehaviour {
 
 	void OnTriggerEnter2D (Collider2D other) {
 		if(other.gameObject.tag == "Enemy"){
-			var gameObjectParent = other.gameObject;
+			var enemy = other.gameObject;
 
 			//position opposée à l'impact :)
-			var flippable = gameObjectParent.GetComponent<FlippableCharacter>();
-			var box = gameObjectParent.GetComponent<BoxCollider2D>();
+			var flippable = enemy.GetComponent<FlippableCharacter>();
+			var box = enemy.GetComponent<BoxCollider2D>();
 			var exaustPos = new Vector3(box.bounds.extents.x * flippable.direction, 0, 0);
 
-			_GM.ShowEffect("electricityExplosion", gameObjectParent.transform.position + exaustPos, Quaternion.identity);
+			_GM.ShowEffect("electricityExplosion", enemy.transform.position + exaustPos, Quaternion.identity);
 
 			//gameManager to switch ai
-			_GM.ChangeEnemyState("dying", gameObjectParent);
+			_GM.ChangeEnemyState("dying", enemy);
 		}
 	}
 }

@@ -116,11 +116,11 @@ public class TextTyper : MonoBehaviour {
         // Add the new word to the end of the string, storing in a different variable so we don't actually make the changes to our text object.
         string futureText = TextMeshProText.text + remainingMsg.Substring(0, nextWordLength);
 
-        TMP_TextInfo t_info = TextMeshProText.GetTextInfo(futureText);
+        TMP_TextInfo futureTextInfo = TextMeshProText.GetTextInfo(futureText);
 
 
         // Store new number of lines.
-        var newLineCount = t_info.lineCount;
+        var newLineCount = futureTextInfo.lineCount;
 
         // If there is a difference (there is a new line), return true.
         return currentLineCount != newLineCount;

@@ -11,12 +11,12 @@ public class ToggleMoveObject : MonoBehaviour {
     private void Start() { Toggle.onValueChanged.AddListener(OnToggleValueChanged); }
 
     private void OnToggleValueChanged(bool value) {
-        Vector2 translatation;
+        Vector2 translation;
         if (value)
-            translatation = -RelativePosition;
+            translation = -RelativePosition;
         else
-            translatation = RelativePosition;
+            translation = RelativePosition;
 
-        ObjectToMove.transform.Translate(translatation, Space.World);
+        ObjectToMove.transform.Translate(translation, Space.World);
     }
 }

@@ -21,15 +21,15 @@ public class Level1Anim1Controller : MonoBehaviour {
         PauseClouds();
 
         if (PlaySettings.HasKey("Tmp.LevelState.NbSheepAtStart")) {
-            var params_ = GameObject.Find("LevelProperties");
-            var levelProperties = params_.GetComponent<LevelProperties>();
-            var effectiveGRC = GameRulesController.FindGameRulesControllerObject();
+            var levelPropertiesObject = GameObject.Find("LevelProperties");
+            var levelProperties = levelPropertiesObject.GetComponent<LevelProperties>();
+            var gameRulesController = GameRulesController.FindGameRulesControllerObject();
 
             NbSheep = PlaySettings.GetInt("Tmp.LevelState.NbSheepAtStart")
                       - PlaySettings.GetInt("Tmp.LevelState.NbSavedSheep");
             levelProperties.nbSheepToSave = PlaySettings.GetInt("Tmp.LevelState.NbSheepToSave");
-            effectiveGRC.OverrideNbSheepAtStart(PlaySettings.GetInt("Tmp.LevelState.NbSheepAtStart"));
-            effectiveGRC.OverrideNbSheepSaved(PlaySettings.GetInt("Tmp.LevelState.NbSavedSheep"));
+            gameRulesController.OverrideNbSheepAtStart(PlaySettings.GetInt("Tmp.LevelState.NbSheepAtStart"));
+            gameRulesController.OverrideNbSheepSaved(PlaySettings.GetInt("Tmp.LevelState.NbSavedSheep"));
         }
 
         for (var i = 0; i < NbSheep; i++) {

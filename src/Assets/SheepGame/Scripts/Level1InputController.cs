@@ -40,8 +40,8 @@ public class Level1InputController : MonoBehaviour {
         this._gameRulesController.IgnoreSheepKilled = true;
 
         this._timeColor = 0.000f;
-        var params_ = GameObject.Find("LevelProperties");
-        var levelProperties = params_.GetComponent<LevelProperties>();
+        var levelPropertiesObject = GameObject.Find("LevelProperties");
+        var levelProperties = levelPropertiesObject.GetComponent<LevelProperties>();
         this._fadeTimeColor = levelProperties.timeLimitInSeconds - 5;
 
         _timer = this.InGameGUICtrl.timerHUD.GetComponent<TimerCountdownController>();
@@ -186,14 +186,14 @@ public class Level1InputController : MonoBehaviour {
         var bats = GameObject.FindGameObjectsWithTag("BatEnemy");
 
         GameObject nearestBat = null;
-        float closestSqrDistance = float.MaxValue;
+        float nearestBatDistance = float.MaxValue;
 
         foreach (var bat in bats) {
             var distance = Mathf.Abs((worldPosition - (Vector2) bat.transform.position).magnitude);
 
-            if (distance < ignoreDistanceOver && distance < closestSqrDistance) {
+            if (distance < ignoreDistanceOver && distance < nearestBatDistance) {
                 nearestBat = bat;
-                closestSqrDistance = distance;
+                nearestBatDistance = distance;
             }
         }
 

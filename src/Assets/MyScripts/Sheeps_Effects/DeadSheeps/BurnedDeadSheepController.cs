@@ -27,8 +27,8 @@ public class BurnedDeadSheepController : MonoBehaviour {
 		_GM.ShowEffect ("ashesExplosion", gameObject.transform.position);
 		
 		//Create Angel sheep
-		var _flippable = gameObject.GetComponent<FlippableCharacter>();
-		_GM.CreateSheep ("angel", gameObject.transform.position, _flippable.direction, Quaternion.identity);
+		var flippable = gameObject.GetComponent<FlippableCharacter>();
+		_GM.CreateSheep ("angel", gameObject.transform.position, flippable.direction, Quaternion.identity);
 
 		//Destroy the burned sheeps
 		Object.Destroy (gameObject);

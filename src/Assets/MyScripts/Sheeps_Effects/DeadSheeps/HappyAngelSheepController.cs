@@ -36,10 +36,10 @@ public class HappyAngelSheepController : MonoBehaviour {
 		}
 
 		if (Mathf.Abs((transform.position - targetDeadSheep.transform.position).magnitude) < 0.2f) {
-			GameManager _GM = GameManager.FindGameManagerObject();
+			GameManager gameManager = GameManager.FindGameManagerObject();
 
-			_GM.CreateSheep("walking", transform.position, targetDeadSheepDirection, Quaternion.identity);
-			_GM.ShowEffect ("greenHealthUp", transform.position, Quaternion.identity);
+			gameManager.CreateSheep("walking", transform.position, targetDeadSheepDirection, Quaternion.identity);
+			gameManager.ShowEffect ("greenHealthUp", transform.position, Quaternion.identity);
 
 			Object.Destroy(targetDeadSheep);
 			Object.Destroy(gameObject);

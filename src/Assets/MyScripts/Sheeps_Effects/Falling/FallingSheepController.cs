@@ -91,15 +91,15 @@ public class FallingSheepController : MonoBehaviour {
 		}
 		//check if the character jammed, else update queue
 		else {
-			bool jammed = false;
+			bool moved = false;
 			foreach(var lastChecksum in _lastPos) {
 				if(checkSum != lastChecksum) {
-					jammed = true;
+					moved = true;
 					break;
 				}
 			}
 
-			if (!jammed) {
+			if (!moved) {
 				//grounded there is no rotation and no movement meaning that the gameobject is jammed
 				var rigidBody = GetComponent<Rigidbody2D>();
 

@@ -21,8 +21,8 @@ public class PunchController : MonoBehaviour {
 		
 		void OnTriggerEnter2D (Collider2D other) {
 			if (other.gameObject.tag == "Enemy") {
-				GameObject gameObjectParent = other.gameObject;
-				_GM.ChangeEnemyState ("dying", gameObjectParent);
+				GameObject enemy = other.gameObject;
+				_GM.ChangeEnemyState ("dying", enemy);
 			}
 		}
 }

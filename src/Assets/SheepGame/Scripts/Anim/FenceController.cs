@@ -33,7 +33,7 @@ public class FenceController : MonoBehaviour {
         yield return new WaitForSeconds(0.6f);
         var obj = Instantiate(TextFadeoutPrefab);
         obj.transform.SetParent(this.TextFadeoutTargetCanvas.transform);
-        TextMeshProUGUI ctrl = obj.GetComponentInChildren<TextMeshProUGUI>();
-        ctrl.SetText(actualSheepCount.ToString());
+        TextMeshProUGUI countText = obj.GetComponentInChildren<TextMeshProUGUI>();
+        countText.SetText(actualSheepCount.ToString());
     }
 }

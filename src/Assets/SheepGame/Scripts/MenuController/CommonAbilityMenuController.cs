@@ -18,9 +18,9 @@ public class CommonAbilityMenuController : MonoBehaviour {
             return;
         }
 
-        var t = evt.selectedObject;
+        var sheep = evt.selectedObject;
         var GM = GameManager.FindGameManagerObject();
-        GM.GiveElixirToSheepNoCheck(t, this.ElixirNameToApply);
+        GM.GiveElixirToSheepNoCheck(sheep, this.ElixirNameToApply);
 
         this._enable = false;
         this.Invoke("EnableAgain", this.StandByTimeWhenMakeAction);
