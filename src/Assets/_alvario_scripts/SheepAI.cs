@@ -186,8 +186,7 @@ public class SheepAI : MonoBehaviour {
 
     GameObject Kill()
     {
-        GameObject o = this._GM.ChangeSheepState("dead", this.gameObject, false);
-        return o;
+        return this._GM.ChangeSheepState("dead", this.gameObject, false);
     }
 
     void ExitFromLevel()
@@ -199,7 +198,7 @@ public class SheepAI : MonoBehaviour {
         if (_currentState != "running" && !IsFalling())
         {
             this._flippableCharacter.ChangeDirection();
-            GameObject newSheep  = this._GM.ChangeSheepState("running", this.gameObject, false);
+            this._GM.ChangeSheepState("running", this.gameObject, false);
         }
     }
 

@@ -137,7 +137,7 @@ public static class LevelManager
                     {
                         var loadingRectTransform = instLoadingGO.GetComponent<RectTransform>();
                         loadingRectTransform.offsetMin = new Vector2(0, 0);
-                        loadingRectTransform.offsetMax = new Vector2(-0, -0);
+                        loadingRectTransform.offsetMax = new Vector2(0, 0);
                     }
                 }
             }
@@ -165,7 +165,6 @@ public static class LevelManager
         var currentLevelName = SceneManager.GetActiveScene().name;
 
         // Update stars for current level
-        PlaySettings.SetLevelStars(currentLevelName, nbStars);
         PlaySettings.SetLevelStars(currentLevelName, nbStars);
     }
 

@@ -188,10 +188,7 @@ public class SheepEnclosureController : MonoBehaviour
     {
         var quadSpriteRenderer = GM.GetSpriteRenderer(sheep);
 
-        var animation = SheepMaterial;
-        var animationColor = SheepColor;
-
-        GM.SetSpriteRendererProperties(sheep, quadSpriteRenderer.sortingOrder, animation, animationColor);
+        GM.SetSpriteRendererProperties(sheep, quadSpriteRenderer.sortingOrder, SheepMaterial, SheepColor);
 
         // Override out of bounds ?
         if (timeOverrideKillFallingDistanceY > 0)

@@ -15,8 +15,7 @@ public class Level : MonoBehaviour {
 
     static Level GetInstance() {
         var levelGameObject = GameObject.Find("Level");
-        Level levelConstraint = levelGameObject.GetComponent<Level>();
-        return levelConstraint;
+        return levelGameObject.GetComponent<Level>();
     }
 
     public static Bounds FindAndGetBounds() {

@@ -12,7 +12,6 @@ public class SettingsBoolItem : MonoBehaviour {
     }
 
     public void Toggle() {
-        var SM = AudioController.Instance;
         AudioController.Play("UI.ToggleCheck");
         var state = PlaySettings.ToggleBool(settingKey);
         ChangeToChecked(CheckImagePlaceholder, state: state);
